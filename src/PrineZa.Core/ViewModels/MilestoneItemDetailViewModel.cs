@@ -1,0 +1,237 @@
+using System;
+using System.Linq;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Ioc;
+using PrineZa.Core.Models;
+using SymeFen.Core;
+using SymeFen.Core.ViewModels;
+using PrineZa.Core.Services.Api;
+using SymeFen.Analytics;
+using System.Collections.Generic;
+using SymeFen.Core.Resources;
+
+namespace PrineZa.Core.ViewModels
+{
+    public class MilestoneItemDetailViewModel : ViewModelBase
+    {
+        public const string MilestoneItemPropertyName = "MilestoneItem";
+        private Milestone _MilestoneItem;
+        private Milestone _OriginalMilestoneItem;
+        private RelayCommand _SaveMilestoneItemCommand;
+        private RelayCommand _DeleteMilestoneCommand;
+
+        public MilestoneItemDetailViewModel(AnalyticsService analytics)
+            : base(analytics)
+        {
+            
+        }
+
+        public override void ViewWillAppear(string pageName)
+        {
+            base.ViewWillAppear(pageName);
+
+            if (MilestoneItem.IsNew)
+            {
+                Title = "Add New Milestone";
+            }
+        }
+
+        #region public accessors
+
+        public Milestone MilestoneItem
+        {
+            get
+            {
+                return _MilestoneItem;
+            }
+            set
+            {
+                _OriginalMilestoneItem = value;
+
+                var tmpItem = _OriginalMilestoneItem.Clone();
+
+                Set(() => MilestoneItem, ref _MilestoneItem, tmpItem);
+            }
+        }
+
+        public bool ShowSaveButton
+        {
+            get
+            {
+                return MilestoneItem.MilestoneId != -2;
+            }
+        }
+
+        public bool ShowDeleteButton
+        {
+            
+            get
+            {
+                return MilestoneItem.MilestoneId != -1 && 
+                    MilestoneItem.MilestoneId != -3;
+            }
+        }
+
+        public bool AllowNameEdit
+        {
+            get
+            {
+                return MilestoneItem.MilestoneId == -3 ||
+                    MilestoneItem.MilestoneId >= 0;
+            }
+        }
+
+        #endregion
+
+        #region commands
+
+        public RelayCommand SaveMilestoneItemCommand
+        {
+            get
+            {
+                return _SaveMilestoneItemCommand
+                    ?? (_SaveMilestoneItemCommand = new RelayCommand(
+                    async () =>
+                    {
+                        if (MilestoneItem.MilestoneId == -2)
+                        {
+                            return;
+                        }
+
+                        Analytics.Checkpoint("SaveMilestoneItemCommand");
+
+                        if (string.IsNullOrEmpty(_MilestoneItem.Name))
+						{
+							var name = GetErrorMessage(5);
+                            await DialogService.ShowError(name.Message, name.Title, "OK", null);
+                            return;
+                        }
+
+                        if (_OriginalMilestoneItem.Equals(_MilestoneItem))
+                        {
+                            NavigationService.GoBack();
+                            return;
+                        }
+
+                        IsLoading = true;
+
+                        try
+                        {
+                            if(MilestoneItem.MilestoneId == -1)
+                            {
+                                LoadingText = GetResourceString("lblSavingMoveDate");
+
+                                var customerProfile = SimpleIoc.Default.GetInstance<CustomerProfileService>().LastCustomerProfile;
+
+                                customerProfile.CurrentMove.MoveDate = MilestoneItem.Date.Date;
+                                var saveMoveDateResult = await SimpleIoc.Default.GetInstance<CustomerProfileService>().UpdateCustomerProfile(customerProfile);
+
+                                if (saveMoveDateResult.Error != null)
+								{
+									var tmpError = GetErrorMessage(4);
+									await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)saveMoveDateResult.Error).ApiError.Message), tmpError.Title, "OK", null);
+									return;
+								}
+
+                                _OriginalMilestoneItem.Merge(MilestoneItem);
+
+                                NavigationService.GoBack();
+
+                                return;
+                            }
+
+							LoadingText = GetResourceString("lblSaving");
+
+                            var planService = SimpleIoc.Default.GetInstance<ValdaZaService>();
+
+							EntityResultArgs<Milestone> savedMilestone = null;
+
+                            if (_MilestoneItem.IsNew)
+                            {
+								savedMilestone = await planService.AddMilestone(_MilestoneItem);
+                            }
+                            else
+                            {
+								savedMilestone = await planService.UpdateMilestone(_MilestoneItem);
+							}
+
+							if (savedMilestone.Error != null)
+							{
+								var tmpError = GetErrorMessage(1);
+								await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)savedMilestone.Error).ApiError.Message), tmpError.Title, "OK", null);
+								return;
+							}
+
+                            if (_MilestoneItem.IsNew)
+                            {
+                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.Add(savedMilestone.Result);
+                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.OrderBy(o => o.Date).ToList();
+                            }
+                            else
+                            {
+                                _OriginalMilestoneItem.Merge(savedMilestone.Result);
+                            }
+                            
+                            NavigationService.GoBack();
+                        }
+                        finally
+                        {
+                            IsLoading = false;
+                        }
+
+                    }));
+            }
+        }
+
+        public RelayCommand DeleteMilestoneCommand
+        {
+            get
+            {
+                return _DeleteMilestoneCommand
+                    ?? (_DeleteMilestoneCommand = new RelayCommand(
+                    async () =>
+                    {
+                        Analytics.Checkpoint("DeleteMilestoneCommand");
+
+                        if (MilestoneItem.MilestoneId >= 0)
+						{
+							var delMessage = GetErrorMessage(2);
+
+                            var del = false;
+
+                            await DialogService.ShowMessage(delMessage.Message, delMessage.Title, "Yes", "No", (ret) => del = ret);
+
+                            if (del)
+                            {
+                                IsLoading = true;
+                                LoadingText = GetResourceString("lblDeleteMessage");
+                                try
+                                {
+                                    var planService = SimpleIoc.Default.GetInstance<ValdaZaService>();
+									var deleleMilestoneById = await planService.DeleteMilestone(_MilestoneItem);
+
+									if (deleleMilestoneById.Error != null)
+									{
+										var tmpError = GetErrorMessage(3);
+										await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)deleleMilestoneById.Error).ApiError.Message), tmpError.Title, "OK", null);
+										return;
+									}
+
+                                    SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.Remove(_OriginalMilestoneItem);
+
+                                    NavigationService.GoBack();
+                                }
+                                finally
+                                {
+                                    IsLoading = false;
+                                }
+                            }
+                        }
+
+                    }));
+            }
+        }
+
+        #endregion
+    }
+}

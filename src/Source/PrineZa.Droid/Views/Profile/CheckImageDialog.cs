@@ -1,0 +1,33 @@
+using System.Reflection;
+using Android.App;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.OS;
+using Android.Widget;
+using PrineZa.Core.ViewModels;
+using PrineZa.Droid.Platform.Views;
+using SymeFen;
+
+namespace PrineZa.Droid.Views.Profile
+{
+    [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, Label = "", ScreenOrientation = ScreenOrientation.Portrait)]
+    class CheckImageDialog : RBNavigationActivity<BankDetailItemViewModel>
+    {
+        public CheckImageDialog() : base(Resource.Layout.check_image_dialog)
+        {
+        }
+
+        protected override async void OnCreate(Bundle bundle)
+        {
+            base.OnCreate(bundle);
+            
+            var imageStreamReference = @"PrineZa.Droid.Resources.Telvolia.check-image.jpg";
+            using (var imageStream = Assembly.GetAssembly(typeof(App)).GetManifestResourceStream(imageStreamReference))
+            {
+                var img = await BitmapFactory.DecodeStreamAsync(imageStream);
+                var imageControl = FindViewById<ImageView>(Resource.Id.imageCtrl);
+                imageControl.SetImageBitmap(img);
+            }
+        }
+    }
+}

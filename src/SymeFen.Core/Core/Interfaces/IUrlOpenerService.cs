@@ -1,0 +1,7 @@
+namespace SymeFen.Core
+{
+    public interface IUrlOpenerService
+    {
+        void OpenUrl(string url);
+    }
+}

@@ -1,0 +1,9 @@
+namespace SQLite
+{ 
+    public enum NotifyTableChangedAction
+    {
+        Insert,
+        Update,
+        Delete,
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrineZa.Core.Models
+{
+    public enum AccountStatus
+    {
+        Locked, PasswordExpired, InvalidPassword, OK
+    }
+}

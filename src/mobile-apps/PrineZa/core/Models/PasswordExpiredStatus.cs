@@ -1,0 +1,7 @@
+namespace PrineZa.Core.Models
+{
+    public enum PasswordExpiredStatus
+    {
+        Expired, WrongPassword, Unknown
+    }
+}

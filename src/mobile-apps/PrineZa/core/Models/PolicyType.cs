@@ -1,0 +1,7 @@
+namespace PrineZa.Core.Models
+{
+    public enum PolicyType
+    {
+        Policy = 1, Disclosure = 2
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrineZa.Core.Models
+{
+    public enum TaxFilingStatus
+    {
+        HeadOfHousehold, FilingJointly, Single, QualifyingWidow, Married, FilingSeparately
+    }
+}

@@ -1,0 +1,4 @@
+namespace ModernHttpClient
+{
+    public delegate void ProgressDelegate(long bytes, long totalBytes, long totalBytesExpected);
+}

@@ -1,0 +1,10 @@
+using GalaSoft.MvvmLight.Command;
+
+namespace PrineZa.Core.ViewModels
+{
+    public enum HelpTabItems
+    {
+        CustomerSupport,
+        Faq
+    }
+}

@@ -1,0 +1,11 @@
+using GalaSoft.MvvmLight.Command;
+
+namespace PrineZa.Core.ViewModels
+{
+    public enum MyValdaZanerTabItems
+    {
+        MyServices,
+        MyTasks,
+        MoveBudget
+    }
+}

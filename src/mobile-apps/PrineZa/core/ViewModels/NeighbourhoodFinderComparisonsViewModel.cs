@@ -1,0 +1,16 @@
+using SymeFen.Core;
+using PrineZa.Core.Models.Comparison;
+using GalaSoft.MvvmLight.Command;
+
+namespace PrineZa.Core.ViewModels
+{
+    public enum NeighbourhoodTabId
+    {
+        Housing,
+        People,
+        Economy,
+        School,
+        Environment,
+        QualityOfLife
+    }
+}

@@ -1,0 +1,8 @@
+namespace PrineZa.Core.ViewModels
+{
+    public enum TaskListStyles
+    {
+        MilestoneView,
+        TaskView
+    }
+}

@@ -1,0 +1,7 @@
+namespace PrineZa.Core.Models
+{
+    public enum PaymentType
+    {
+        DirectDeposit, Check
+    }
+}
