@@ -165,7 +165,7 @@ namespace PrineZa.Core.ViewModels
                             if (_MilestoneItem.IsNew)
                             {
                                 SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.Add(savedMilestone.Result);
-                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.OrderBy(o => o.Date).ToList();
+                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Milestones.Sort((a, b) => a.Date.CompareTo(b.Date));
                             }
                             else
                             {

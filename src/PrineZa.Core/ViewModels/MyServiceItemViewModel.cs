@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using SymeFen.Core;
 using SymeFen.Core.ViewModels;
-using Microsoft.Practices.ServiceLocation;
 using PrineZa.Core.Models;
 using PrineZa.Core.Services.Api;
 using GalaSoft.MvvmLight.Command;
@@ -331,7 +330,7 @@ namespace PrineZa.Core.ViewModels {
 
                                     item.IsAssigned = false;
                                     _OriginalMyServiceItem.SupplierName = null;
-                                    _OriginalMyServiceItem.SupplierId = 0;
+                                    _OriginalMyServiceItem.SupplierId = null;
                                     if (_OriginalMyServiceItem.Budget != null) {
                                         _OriginalMyServiceItem.Budget.SupplierNameValue = null;
                                         _OriginalMyServiceItem.Budget.SupplierServiceId = 0;

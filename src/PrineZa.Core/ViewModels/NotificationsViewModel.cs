@@ -7,9 +7,7 @@ using System.Linq;
 using CoreLib = SymeFen.Core;
 using System.Threading.Tasks;
 using PrineZa.Core.Services.Api;
-using SymeFen.SystemServices.Interfaces;
 using PrineZa.Core.Models;
-using Microsoft.Practices.ServiceLocation;
 using PrineZa.Core.ViewModels;
 using SymeFen.Analytics;
 

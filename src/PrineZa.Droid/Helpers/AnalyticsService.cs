@@ -54,7 +54,7 @@ namespace SymeFen.Analytics
             Insights.Identify(SimpleIoc.Default.GetInstance<DeviceInfo>().DeviceUniqueId, traits);
         }
 
-        public void Checkpoint(string name, Dictionary<string, string> metaData = null)
+        public void Checkpoint([System.Runtime.CompilerServices.CallerMemberName] string name = null, Dictionary<string, string> metaData = null)
         {
             if (metaData == null)
             {

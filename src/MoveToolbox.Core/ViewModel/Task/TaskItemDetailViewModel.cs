@@ -108,7 +108,7 @@ namespace PrineZa.Core.ViewModels
                             if (_TaskItem.IsNew)
                             {
                                 SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Tasks.Add(savedTask.Result);
-                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Tasks.OrderBy(o => o.DueDate).ToList();
+                                SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks.Tasks.Sort((a, b) => a.DueDate.CompareTo(b.DueDate));
                             }
                             else
                             {

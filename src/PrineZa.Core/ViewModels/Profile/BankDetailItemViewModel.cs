@@ -14,7 +14,7 @@ using PrineZa.Core.Services.Api;
 
 namespace PrineZa.Core.ViewModels
 {
-	public class BankDetailItemViewModel : ViewModelBase
+	public class BankDetailItemViewModel : GeoViewModelBase
 	{
 		#region Fields and Properties
 		public const string BankDetailItemPropertyName = "BankDetailItem";
@@ -199,97 +199,6 @@ namespace PrineZa.Core.ViewModels
 			}
 			return list;
 		}
-
-		#region Location Methods
-		public async Task<List<Country>> GetCountries(bool showLoading = true)
-		{
-            Analytics.Checkpoint("GetCountries");
-			if (showLoading)
-			{
-				IsLoading = true;
-				LoadingText = GetResourceString("lblCountriesLoading");
-			}
-			try
-			{
-				var response = await SimpleIoc.Default.GetInstance<GeoService>().GetCountries();
-
-				if (response.Error != null)
-				{
-					AddToErrorMessageList(response.Error as ApiException);
-					return null;
-				}
-
-				return response.Results.ToList();
-			}
-			finally
-			{
-				if (showLoading)
-				{
-					IsLoading = false;
-				}
-			}
-		}
-
-		public async Task<List<Region>> GetRegionsForCountry(int countryId, bool showLoading = true)
-		{
-            Analytics.Checkpoint("GetRegionsForCountry");
-			if (showLoading)
-			{
-				IsLoading = true;
-			}
-
-			LoadingText = GetResourceString("lblRegionsLoading");
-			try
-			{
-				var response = await SimpleIoc.Default.GetInstance<GeoService>().GetRegionsForCountry(countryId);
-
-				if (response.Error != null)
-				{
-					AddToErrorMessageList(response.Error as ApiException);
-					return null;
-				}
-
-				return response.Results.ToList();
-			}
-			finally
-			{
-				if (showLoading)
-				{
-					IsLoading = false;
-				}
-			}
-		}
-
-		public async Task<List<City>> GetCitiesForRegion(int regionId, bool showLoading = true)
-		{
-            Analytics.Checkpoint("GetCitiesForRegion");
-			if (showLoading)
-			{
-				IsLoading = true;
-			}
-
-			LoadingText = GetResourceString("lblCitiesLoading");
-			try
-			{
-				var response = await SimpleIoc.Default.GetInstance<GeoService>().GetCitiesForRegion(regionId);
-
-				if (response.Error != null)
-				{
-					AddToErrorMessageList(response.Error as ApiException);
-					return null;
-				}
-
-				return response.Results.ToList();
-			}
-			finally
-			{
-				if (showLoading)
-				{
-					IsLoading = false;
-				}
-			}
-		}
-		#endregion
 
 		#region image methods
 		public RelayCommand ShowCheckImageHelpCommand

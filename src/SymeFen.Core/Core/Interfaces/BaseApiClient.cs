@@ -4,7 +4,6 @@ using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 using SymeFen.Core.Configuration;
-using SymeFen.Core.Helpers;
 
 namespace SymeFen.Core.Interfaces
 {

@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
-using GalaSoft.MvvmLight.Messaging;
 using PrineZa.Core.Models;
 using PrineZa.Core.Services.Api;
 using SymeFen.Analytics;

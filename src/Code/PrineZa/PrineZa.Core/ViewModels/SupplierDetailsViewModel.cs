@@ -10,7 +10,6 @@ using SymeFen.Core;
 using SymeFen.Core.Interfaces;
 using PrineZa.Core.Services.Api;
 using PrineZa.Core;
-using PrineZa.Core.Helpers;
 using PrineZa.Core.Models;
 
 namespace PrineZa.Core.ViewModels
@@ -215,6 +214,7 @@ namespace PrineZa.Core.ViewModels
                         if(result.Error != null)
                         {
                             this.ShowDialogError(4, result.Error as ApiException);
+                            return;
                         }
                         else
                         {

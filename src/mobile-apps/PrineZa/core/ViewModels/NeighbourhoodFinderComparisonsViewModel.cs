@@ -1,5 +1,4 @@
 using SymeFen.Core;
-using PrineZa.Core.Models.Comparison;
 using GalaSoft.MvvmLight.Command;
 
 namespace PrineZa.Core.ViewModels

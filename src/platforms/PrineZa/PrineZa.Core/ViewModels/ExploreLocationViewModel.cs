@@ -1,8 +1,5 @@
-using Xamarin.Forms;
 using SymeFen.Core;
 using GalaSoft.MvvmLight.Command;
-using PrineZa.Core.Models.ExploreLocation;
-using PrineZa.Core.ViewModels.Tabs;
 
 namespace PrineZa.Core.ViewModels
 {

@@ -1,0 +1,9 @@
+namespace PrineZa.Core.Models.CouchbaseModels
+{
+    public enum ApplicationPageName
+    {
+        MyValdaZanerView,
+        SpecialOfferView,
+        SupplierDetailsView
+    }
+}

@@ -1,0 +1,7 @@
+namespace SymeFen.Core
+{
+    public class DeviceInfo
+    {
+        public string DeviceUniqueId { get; set; }
+    }
+}
