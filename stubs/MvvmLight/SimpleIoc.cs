@@ -23,6 +23,7 @@ namespace GalaSoft.MvvmLight.Ioc
             lock (_factories)
             {
                 _factories[typeof(TInterface)] = () => Create(typeof(TClass));
+                _instances.Remove(typeof(TInterface));
             }
         }
 
@@ -32,14 +33,6 @@ namespace GalaSoft.MvvmLight.Ioc
             {
                 _factories[typeof(TClass)] = factory;
                 _instances.Remove(typeof(TClass));
-            }
-        }
-
-        public bool IsRegistered<T>()
-        {
-            lock (_factories)
-            {
-                return _factories.ContainsKey(typeof(T));
             }
         }
 

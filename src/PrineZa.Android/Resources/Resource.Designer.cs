@@ -34,7 +34,7 @@ namespace PrineZa.Droid
 		///  used throughout a Xamarin.Android application to reference
 		///  platform and user resources.
 		/// </summary>
-		public class Drawable
+		public partial class Drawable
 		{
 			
 			// aapt resource value: 0x7f020000
@@ -491,7 +491,7 @@ namespace PrineZa.Droid
 		///  used throughout a Xamarin.Android application to reference
 		///  platform and user resources.
 		/// </summary>
-		public class Id
+		public partial class Id
 		{
 			
 			// aapt resource value: 0x7f0b008f
@@ -1779,7 +1779,7 @@ namespace PrineZa.Droid
 		///  used throughout a Xamarin.Android application to reference
 		///  platform and user resources.
 		/// </summary>
-		public class Integer
+		public partial class Integer
 		{
 			
 			// aapt resource value: 0x7f050002

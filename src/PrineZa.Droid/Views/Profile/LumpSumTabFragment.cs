@@ -6,18 +6,14 @@ using Android.Widget;
 using Android.Views;
 
 using SymeFen.App;
-using SymeFen.FoundationMonkey.Logging;
 using GalaSoft.MvvmLight.Ioc;
 
 using PrineZa.Core;
-using PrineZa.Core.Router;
 using PrineZa.Core.Models;
 using PrineZa.Core.ViewModels;
-using PrineZa.Core.Controllers;
 
 using PrineZa.Droid.Platform;
 using PrineZa.Droid.Platform.Views;
-using PrineZa.Droid.Router.CustomRoutes;
 using PrineZa.Droid.Platform.Views.Controls;
 
 using Android.Text;

@@ -8,7 +8,6 @@ using Android.Views;
 using GalaSoft.MvvmLight.Ioc;
 
 using PrineZa.Core;
-using PrineZa.Core.Controllers;
 using PrineZa.Core.Models;
 using PrineZa.Core.ViewModels;
 using System.ComponentModel;

@@ -6,8 +6,6 @@ using Android.Views;
 using com.refractored;
 using GalaSoft.MvvmLight.Ioc;
 using Java.Lang;
-using PrineZa.Core.Controllers;
-using PrineZa.Core.Router.Messages;
 using PrineZa.Core.ViewModels;
 using PrineZa.Droid.Platform;
 using PrineZa.Droid.Platform.Views;

@@ -9,8 +9,6 @@ using PrineZa.Core.Models;
 using PrineZa.Core.Services;
 using PrineZa.Core.ViewModels;
 using PrineZa.Droid.Platform.Views;
-using ModelState = PrineZa.Core.ModelState;
-using PrineZa.Core.Models.Public;
 
 namespace PrineZa.Droid.Views.Location
 {

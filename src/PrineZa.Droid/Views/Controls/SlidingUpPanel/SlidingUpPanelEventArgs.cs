@@ -8,7 +8,7 @@ namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
 	/// <summary>
 	/// Provides data for the sliding up panel event.
 	/// </summary>
-	public class SlidingUpPanelEventArgs : EventArgs
+	public partial class SlidingUpPanelEventArgs : EventArgs
 	{
 		/// <summary>
 		/// Creates an instance of the <see cref="SlidingUpPanelEventArgs"/>.

@@ -9,7 +9,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using PrineZa.Core.ViewModels;
 using PrineZa.Droid.Platform.Views;
-using GalaSoft.MvvmLight.Helpers;
 using SymeFen.Core;
 using Android.Support.V7.App;
 using AlertDialog = Android.Support.V7.App.AlertDialog;

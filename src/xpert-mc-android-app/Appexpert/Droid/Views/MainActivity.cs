@@ -21,8 +21,6 @@ using SymeFen.App;
 using PrineZa.Core.ViewModels;
 using PrineZa.Core.Models;
 using PrineZa.Droid.Views.Profile;
-using Android.Locations;
-using PrineZa.Droid.Helpers;
 using PrineZa.Core.Services;
 using PrineZa.Droid.Views.ValdaZaner;
 using PrineZa.Droid.Views;

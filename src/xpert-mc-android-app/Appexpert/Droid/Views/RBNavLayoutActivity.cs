@@ -12,7 +12,6 @@ using Android.Support.V7.Widget;
 using Android.Widget;
 using GalaSoft.MvvmLight.Ioc;
 using PrineZa.Core.Models;
-using PrineZa.Core.PowerBI;
 using PrineZa.Core.ViewModels;
 using PrineZa.Droid.Platform.Views;
 using PrineZa.Droid.Views.Help;

@@ -3,8 +3,10 @@ using Android.Views;
 
 namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
 {
-	public class SlidingUpPanelEventArgs : EventArgs
+	public partial class SlidingUpPanelEventArgs : EventArgs
 	{
+		public SlidingUpPanelEventArgs() { }
+
 		/// <summary>
 		/// View object for the sliding up panel
 		/// </summary>

@@ -6,7 +6,6 @@ using Android.Widget;
 using Android.Graphics;
 using PrineZa.Core.ViewModels;
 using PrineZa.Core.Models;
-using GalaSoft.MvvmLight.Helpers;
 
 namespace PrineZa.Droid.Views.ValdaZaner.Controls
 {

@@ -11,8 +11,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
-using GalaSoft.MvvmLight.Helpers;
-using Microsoft.Practices.ServiceLocation;
 using SymeFen;
 using SymeFen.Core;
 using Android.Support.V4.App;

@@ -6,8 +6,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using GalaSoft.MvvmLight.Helpers;
-using Microsoft.Practices.ServiceLocation;
 using PrineZa.Core.ViewModels;
 using SymeFen.Core;
 

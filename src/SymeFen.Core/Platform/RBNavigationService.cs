@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using GalaSoft.MvvmLight.Ioc;
+using PrineZa.Droid;
+using PrineZa.Droid.Views;
+using SymeFen.Core;
+using SymeFen.Core.ViewModels;
+using Fragment = Android.Support.V4.App.Fragment;
+
+namespace SymeFen.Platform
+{
+    /// <summary>
+    /// Navigation by page key: an activity page is started, a fragment page is shown in the main activity's frame,
+    /// on its page stack. The pages' view models are told when their page appears and disappears.
+    /// </summary>
+    public class RBNavigationService : IRBNavigationService
+    {
+        const string ROOT_PAGE_KEY = "LoginView";
+
+        readonly Dictionary<string, Type> _Pages = new Dictionary<string, Type>();
+
+        public void Configure(string key, Type type)
+        {
+            _Pages[key] = type;
+        }
+
+        #region State
+
+        public string CurrentPageKey
+        {
+            get
+            {
+                var activity = RBActivityBase.CurrentActivity;
+                if (activity == null)
+                {
+                    return null;
+                }
+                if (activity is MainActivity main)
+                {
+                    var fragment = main.SupportFragmentManager.Fragments.LastOrDefault(f => f.IsVisible && _Pages.ContainsValue(f.GetType()));
+                    if (fragment != null)
+                    {
+                        return _Pages.First(p => p.Value == fragment.GetType()).Key;
+                    }
+                }
+                return activity.ActivityKey ?? _Pages.FirstOrDefault(p => p.Value == activity.GetType()).Key;
+            }
+        }
+
+        public bool IsOnRootPage => CurrentPageKey == ROOT_PAGE_KEY;
+
+        public bool IsModalVisible { get; private set; }
+
+        #endregion
+
+        #region Forward
+
+        public void NavigateTo(string pageKey)
+        {
+            NavigateTo(pageKey, false);
+        }
+
+        public void NavigateTo(string pageKey, object parameter)
+        {
+            NavigateTo(pageKey, false);
+        }
+
+        public void NavigateTo(string pageKey, bool removeLastPage)
+        {
+            if (!_Pages.TryGetValue(pageKey, out var type))
+            {
+                SimpleIoc.Default.GetInstance<Core.Interfaces.ILogManager>().Trace("No page is configured for " + pageKey);
+                return;
+            }
+            var lastPageKey = CurrentPageKey;
+            PageViewModel(lastPageKey)?.ViewDidDisappear(lastPageKey, !removeLastPage);
+            PageViewModel(pageKey).ViewWillAppear(pageKey);
+
+            var current = RBActivityBase.CurrentActivity;
+            if (typeof(Fragment).IsAssignableFrom(type))
+            {
+                ShowInMainFrame((MainActivity)current, (Fragment)Activator.CreateInstance(type));
+                return;
+            }
+            if (removeLastPage && current.GetType() != type)
+            {
+                current.Finish();
+                current = RBActivityBase.CurrentActivity;
+            }
+            StartActivity(current, pageKey, type);
+        }
+
+        public void ShowModalDialog(string pageKey, object parameter = null)
+        {
+            PageViewModel(pageKey).ViewWillAppear(pageKey);
+            IsModalVisible = true;
+            StartActivity(RBActivityBase.CurrentActivity, pageKey, _Pages[pageKey]);
+        }
+
+        static void StartActivity(RBActivityBase current, string pageKey, Type type)
+        {
+            RBActivityBase.NextPageKey = pageKey;
+            current.StartActivity(new Intent(current, type));
+        }
+
+        static void ShowInMainFrame(MainActivity main, Fragment fragment)
+        {
+            main.SupportFragmentManager.BeginTransaction().Add(Resource.Id.MainFrame, fragment).Hide(fragment).Commit();
+            main.SupportFragmentManager.ExecutePendingTransactions();
+            main.ShowFragment(new FragmentWithPage(fragment, 0));
+        }
+
+        #endregion
+
+        #region Back
+
+        public void GoBack()
+        {
+            if (IsModalVisible)
+            {
+                DismissModalDialog();
+                return;
+            }
+            var pageKey = CurrentPageKey;
+            PageViewModel(pageKey)?.ViewDidDisappear(pageKey, false);
+            RBActivityBase.GoBack();
+            pageKey = CurrentPageKey;
+            PageViewModel(pageKey)?.ViewWillAppear(pageKey);
+        }
+
+        public void GoBack(string pageKey)
+        {
+            for (var i = 0; i < 20 && CurrentPageKey != null && CurrentPageKey != pageKey; i++)
+            {
+                GoBack();
+            }
+        }
+
+        public void DismissModalDialog()
+        {
+            if (IsModalVisible)
+            {
+                IsModalVisible = false;
+                RBActivityBase.CurrentActivity.Finish();
+            }
+        }
+
+        /// <summary>
+        /// Back to the login page, every other page closed
+        /// </summary>
+        public void GotoRootView()
+        {
+            IsModalVisible = false;
+            var current = RBActivityBase.CurrentActivity;
+            RBActivityBase.NextPageKey = ROOT_PAGE_KEY;
+            var intent = new Intent(current, _Pages[ROOT_PAGE_KEY]);
+            intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
+            current.StartActivity(intent);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The view model of a page: the type argument of its generic page base (RBNavigationActivity&lt;T&gt;, RBFragment&lt;T&gt;, ...)
+        /// </summary>
+        ViewModelBase PageViewModel(string pageKey)
+        {
+            if (pageKey == null || !_Pages.TryGetValue(pageKey, out var type))
+            {
+                return null;
+            }
+            for (; type != null; type = type.BaseType)
+            {
+                var viewModelType = type.IsGenericType ? type.GetGenericArguments().FirstOrDefault(t => typeof(ViewModelBase).IsAssignableFrom(t)) : null;
+                if (viewModelType != null)
+                {
+                    return (ViewModelBase)SimpleIoc.Default.GetInstance(viewModelType);
+                }
+            }
+            return null;
+        }
+    }
+}
