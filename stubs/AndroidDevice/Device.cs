@@ -32,6 +32,9 @@ namespace AndroidDevice
             }
             var n = Interlocked.Increment(ref count);
             var dataDir = Path.Combine(Path.GetTempPath(), "prineza-device", $"{Environment.ProcessId}-{n}-{Guid.NewGuid():N}".Substring(0, 24));
+            // the app's own files (Environment.SpecialFolder.Personal, empty here, so relative paths) live in the device's folder
+            Directory.CreateDirectory(dataDir);
+            Directory.SetCurrentDirectory(dataDir);
             var context = new DeviceLoadContext(baseDir, "device-" + n);
             var self = context.LoadFromAssemblyPath(Path.Combine(baseDir, Path.GetFileName(typeof(Device).Assembly.Location)));
             var boot = self.GetType("AndroidDevice.Engine").GetMethod("Boot", BindingFlags.Public | BindingFlags.Static);
