@@ -117,6 +117,8 @@ namespace Android.Views
             if (index < 0) Children.Add(child); else Children.Insert(index, child);
         }
         public virtual void RemoveView(View view) { if (view != null && Children.Remove(view)) view.ParentGroup = null; }
+        public virtual int ChildCount => Children.Count;
+        public virtual View GetChildAt(int index) => index >= 0 && index < Children.Count ? Children[index] : null;
         public virtual void RemoveAllViews() { foreach (var c in Children) c.ParentGroup = null; Children.Clear(); }
         internal override View FindById(int id)
         {
@@ -278,7 +280,12 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public string Url { get; private set; }
         public void SetWebViewClient(WebViewClient client) => this.client = client;
-        public void LoadUrl(string url) { Url = url; Html = null; Loaded(url); }
+        // an app asset (file:///android_asset/...) is read from the app, other pages are not fetched
+        public void LoadUrl(string url)
+        {
+            var asset = url != null && url.StartsWith("file:///android_asset/") ? Android.Runtime.Res.Open("Assets/" + url.Substring(22)) : null;
+            Url = url; Html = asset == null ? null : new StreamReader(asset).ReadToEnd(); Loaded(url);
+        }
         public void LoadData(string data, string mimeType, string encoding)
         {
             data = data ?? "";

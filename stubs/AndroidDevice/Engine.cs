@@ -357,7 +357,7 @@ namespace AndroidDevice
                     Line($" selected {(sel >= 0 && sel < items.Count ? Q(items[sel]) : "none")} of [{string.Join(", ", items)}]{(ms?.Hint != null ? " hint " + Q(ms.Hint) : "")}");
                     return;
                 case Android.Webkit.WebView w:
-                    Line(w.Html != null ? " html " + Q(Collapse(w.Html, 300)) : " url " + (w.Url ?? "(blank)"));
+                    Line((w.Url != null && !w.Url.StartsWith("data:") ? " url " + w.Url : "") + (w.Html != null ? " html " + Q(Collapse(w.Html, 300)) : w.Url == null ? " (blank)" : ""));
                     return;
                 case Android.Gms.Maps.MapView m:
                     var cam = m.Map.CameraPosition;

@@ -68,7 +68,7 @@ static partial class Api
         {
             var items = r.Json as JsonArray ?? throw J.Bad("The request is invalid.");
             var accepted = r.L("Accepted");
-            foreach (var a in items.OfType<JsonObject>().Where(a => a["Accepted"] == null || J.B(a["Accepted"])))
+            foreach (var a in items.OfType<JsonObject>())
             {
                 int id = J.I(a["PolicyId"]);
                 if (!Published(r).Any(p => J.I(p["PolicyId"]) == id)) throw J.Bad($"No published policy with id {id} was found.");

@@ -45,6 +45,12 @@ namespace PrineZa.Droid.Views.Login
                 FindViewById<Button>(Resource.Id.buttonForgotPassword).PerformClick();
             }
         }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+        }
+
         void ViewModel_PropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
         {
             Console.WriteLine(string.Format("****** Property Changed for {0} in {1}", e.PropertyName, this.GetType().Name));
