@@ -69,6 +69,8 @@ namespace PrineZa.Droid.Views.Services
 
         public override void HandleLoadedData()
         {
+            if (CategoryFilterControl.Adapter?.Count == ViewModel.SupplierCategoryNames.Count)
+                return;
             CategoryFilterControl.Adapter = new ArrayAdapter<string>(Activity, Resource.Layout.spinner_item, ViewModel.SupplierCategoryNames);
 
             CategoryFilterControl.ItemSelected += (a, b) =>

@@ -323,4 +323,5 @@ namespace Android.Util
 {
     public interface IAttributeSet : IJavaObject { string GetAttributeValue(string namespace_, string name); }
     public class SuperNotCalledException : Java.Lang.RuntimeException { public SuperNotCalledException(string message) : base(message) { } }
+    public class AndroidRuntimeException : Java.Lang.RuntimeException { public AndroidRuntimeException(string message) : base(message) { } }
 }

@@ -88,6 +88,8 @@ namespace Android.Runtime
         internal static void Start(Context from, Intent intent)
         {
             if (intent == null) throw new ArgumentNullException(nameof(intent));
+            if (ActivityOf(from) == null && (intent.Flags & ActivityFlags.NewTask) == 0)
+                throw new Android.Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag. Is this really what you want?");
             var type = intent.Component?.Type ?? (intent.Component != null ? FindActivityType(intent.Component.ClassName) : null);
             if (type == null)
             {

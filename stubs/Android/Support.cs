@@ -28,7 +28,7 @@ namespace Android.Support.V4.App
         public bool HasOptionsMenu { get; set; }
         public virtual bool UserVisibleHint { get; set; } = true;
         public virtual void SetMenuVisibility(bool menuVisible) => MenuVisible = menuVisible;
-        public FragmentManager ChildFragmentManager => childFm ?? (childFm = new FragmentManager(null, this));
+        public FragmentManager ChildFragmentManager => childFm ?? (childFm = new FragmentManager(null, this) { State = State });
         public Android.Content.Res.Resources Resources => (host ?? throw new Java.Lang.IllegalStateException($"Fragment {GetType().Name} not attached to Activity")).Resources;
 
         public virtual void OnAttach(Context context) { }

@@ -275,7 +275,8 @@ namespace Android.Widget
         public override IListAdapter Adapter
         {
             get => adapter;
-            set { adapter?.UnregisterDataSetObserver(observer); adapter = value; adapter?.RegisterDataSetObserver(observer); dirty = true; }
+            // as Android: a new adapter starts with no recycled rows (its views are not the old adapter's)
+            set { adapter?.UnregisterDataSetObserver(observer); if (adapter != value) RemoveAllViews(); adapter = value; adapter?.RegisterDataSetObserver(observer); dirty = true; }
         }
         internal override bool LayoutPass()
         {

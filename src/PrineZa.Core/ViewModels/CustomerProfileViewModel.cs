@@ -125,12 +125,30 @@ namespace PrineZa.Core.ViewModels
                             return;
                         }
                         CustomerProfile = result.Result;
+                        IsLoading = false;
                         await ShowOk(4);
                     }
                     finally
                     {
                         IsLoading = false;
                     }
+                }));
+            }
+        }
+
+        private RelayCommand<BankingDetails> _BankDetailItemClickedCommand;
+        /// <summary>
+        /// Opens a bank account of the profile, or a new one when the item is null
+        /// </summary>
+        public RelayCommand<BankingDetails> BankDetailItemClickedCommand
+        {
+            get
+            {
+                return _BankDetailItemClickedCommand ?? (_BankDetailItemClickedCommand = new RelayCommand<BankingDetails>((item) =>
+                {
+                    Analytics.Checkpoint("BankDetailItemClickedCommand");
+                    SimpleIoc.Default.GetInstance<BankDetailItemViewModel>().BankDetailItem = item ?? BankingDetails.CreateNew();
+                    NavigationService.NavigateTo("BankDetailsItemView");
                 }));
             }
         }

@@ -85,6 +85,7 @@ namespace PrineZa.Core.ViewModels
                             return;
                         }
                         TicketComment = null;
+                        IsLoading = false;
                         await ShowOk(5, result.Result.TicketId.ToString());
                     }
                     finally

@@ -200,8 +200,8 @@ namespace PrineZa.Core.ViewModels {
 
         bool HasChanged {
             get {
-				var isChanged = (_OriginalMyServiceItem.Description != _MyServiceItem.Description && !string.IsNullOrEmpty(_MyServiceItem.Description) && !string.IsNullOrEmpty(_OriginalMyServiceItem.Description)) ||
-                                (_OriginalMyServiceItem.Note != _MyServiceItem.Note && !string.IsNullOrEmpty(_MyServiceItem.Note) && !string.IsNullOrEmpty(_OriginalMyServiceItem.Note));
+				var isChanged = (_OriginalMyServiceItem.Description ?? "") != (_MyServiceItem.Description ?? "") ||
+                                (_OriginalMyServiceItem.Note ?? "") != (_MyServiceItem.Note ?? "");
 				if (isChanged)
                     return isChanged;
 
@@ -372,7 +372,7 @@ namespace PrineZa.Core.ViewModels {
                                         }
                                     }
 
-                                    MyServiceItem = result.Result;
+                                    MyServiceItem = _OriginalMyServiceItem;
                                     RaisePropertyChanged(AvailableSuppliersPropertyName);
 
                                     return;

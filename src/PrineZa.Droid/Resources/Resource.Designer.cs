@@ -204,262 +204,340 @@ namespace PrineZa.Droid
 			public const int appliedCouponTxt = 2131493939;
 			
 			// aapt resource value: 0x7f0c0434
-			public const int btnResource = 2131493940;
+			public const int bank_details_street = 2131493940;
 			
 			// aapt resource value: 0x7f0c0435
-			public const int btnResourceImg = 2131493941;
+			public const int bank_details_zip = 2131493941;
 			
 			// aapt resource value: 0x7f0c0436
-			public const int buttonAssignOrRemove = 2131493942;
+			public const int btnResource = 2131493942;
 			
 			// aapt resource value: 0x7f0c0437
-			public const int buttonChangePassword = 2131493943;
+			public const int btnResourceImg = 2131493943;
 			
 			// aapt resource value: 0x7f0c0438
-			public const int buttonForgotPassword = 2131493944;
+			public const int buttonAssignOrRemove = 2131493944;
 			
 			// aapt resource value: 0x7f0c0439
-			public const int buttonForgotUsername = 2131493945;
+			public const int buttonChangePassword = 2131493945;
 			
 			// aapt resource value: 0x7f0c043a
-			public const int checkboxTask = 2131493946;
+			public const int buttonForgotPassword = 2131493946;
 			
 			// aapt resource value: 0x7f0c043b
-			public const int draw_layout = 2131493947;
+			public const int buttonForgotUsername = 2131493947;
 			
 			// aapt resource value: 0x7f0c043c
-			public const int editTextUserConfirmPassword = 2131493948;
+			public const int checkboxTask = 2131493948;
 			
 			// aapt resource value: 0x7f0c043d
-			public const int editTextUserEmailAddress = 2131493949;
+			public const int draw_layout = 2131493949;
 			
 			// aapt resource value: 0x7f0c043e
-			public const int editTextUserFUEmailAddress = 2131493950;
+			public const int editTextUserConfirmPassword = 2131493950;
 			
 			// aapt resource value: 0x7f0c043f
-			public const int editTextUserNewPassword = 2131493951;
+			public const int editTextUserEmailAddress = 2131493951;
 			
 			// aapt resource value: 0x7f0c0440
-			public const int editTextUserOldPassword = 2131493952;
+			public const int editTextUserFUEmailAddress = 2131493952;
 			
 			// aapt resource value: 0x7f0c0441
-			public const int editTextUserSLEXUserName = 2131493953;
+			public const int editTextUserNewPassword = 2131493953;
 			
 			// aapt resource value: 0x7f0c0442
-			public const int filter = 2131493954;
+			public const int editTextUserOldPassword = 2131493954;
 			
 			// aapt resource value: 0x7f0c0443
-			public const int filtered_supplier_services_count_header = 2131493955;
+			public const int editTextUserSLEXUserName = 2131493955;
 			
 			// aapt resource value: 0x7f0c0444
-			public const int fragment_profile_tab_sp_primary_phonenumbertype = 2131493956;
+			public const int explore_location_count = 2131493956;
 			
 			// aapt resource value: 0x7f0c0445
-			public const int fragment_profile_tab_sp_secondary_phonenumbertype = 2131493957;
+			public const int explore_location_details = 2131493957;
 			
 			// aapt resource value: 0x7f0c0446
-			public const int fragment_profile_tab_txt_primary_email = 2131493958;
+			public const int explore_location_details_address = 2131493958;
 			
 			// aapt resource value: 0x7f0c0447
-			public const int fragment_profile_tab_txt_primary_phone = 2131493959;
+			public const int explore_location_details_hours = 2131493959;
 			
 			// aapt resource value: 0x7f0c0448
-			public const int fragment_profile_tab_txt_secondary_phone = 2131493960;
+			public const int explore_location_details_name = 2131493960;
 			
 			// aapt resource value: 0x7f0c0449
-			public const int hubWishListText = 2131493961;
+			public const int explore_location_details_phone = 2131493961;
 			
 			// aapt resource value: 0x7f0c044a
-			public const int imageCtrl = 2131493962;
+			public const int explore_location_details_rating = 2131493962;
 			
 			// aapt resource value: 0x7f0c044b
-			public const int imageViewReminder = 2131493963;
+			public const int explore_location_details_website = 2131493963;
 			
 			// aapt resource value: 0x7f0c044c
-			public const int imageViewSupplier = 2131493964;
+			public const int explore_location_panel = 2131493964;
 			
 			// aapt resource value: 0x7f0c044d
-			public const int in_pt_clientcode = 2131493965;
+			public const int filter = 2131493965;
 			
 			// aapt resource value: 0x7f0c044e
-			public const int in_pt_firstname = 2131493966;
+			public const int filtered_supplier_services_count_header = 2131493966;
 			
 			// aapt resource value: 0x7f0c044f
-			public const int in_pt_lastname = 2131493967;
+			public const int fragment_profile_tab_sp_primary_phonenumbertype = 2131493967;
 			
 			// aapt resource value: 0x7f0c0450
-			public const int in_pt_middle = 2131493968;
+			public const int fragment_profile_tab_sp_secondary_phonenumbertype = 2131493968;
 			
 			// aapt resource value: 0x7f0c0451
-			public const int in_pt_ssn = 2131493969;
+			public const int fragment_profile_tab_txt_primary_email = 2131493969;
 			
 			// aapt resource value: 0x7f0c0452
-			public const int in_vt_ssn = 2131493970;
+			public const int fragment_profile_tab_txt_primary_phone = 2131493970;
 			
 			// aapt resource value: 0x7f0c0453
-			public const int labelContactRequested = 2131493971;
+			public const int fragment_profile_tab_txt_secondary_phone = 2131493971;
 			
 			// aapt resource value: 0x7f0c0454
-			public const int labelContactRequestedDate = 2131493972;
+			public const int hubWishListText = 2131493972;
 			
 			// aapt resource value: 0x7f0c0455
-			public const int labelRate = 2131493973;
+			public const int imageCtrl = 2131493973;
 			
 			// aapt resource value: 0x7f0c0456
-			public const int labelSupplierName = 2131493974;
+			public const int imageViewReminder = 2131493974;
 			
 			// aapt resource value: 0x7f0c0457
-			public const int labelTaskDescription = 2131493975;
+			public const int imageViewSupplier = 2131493975;
 			
 			// aapt resource value: 0x7f0c0458
-			public const int labelTaskDueDate = 2131493976;
+			public const int in_pt_clientcode = 2131493976;
 			
 			// aapt resource value: 0x7f0c0459
-			public const int linearLayoutRateSupplier = 2131493977;
+			public const int in_pt_firstname = 2131493977;
 			
 			// aapt resource value: 0x7f0c045a
-			public const int mailing_address = 2131493978;
+			public const int in_pt_lastname = 2131493978;
 			
 			// aapt resource value: 0x7f0c045b
-			public const int mapview = 2131493979;
+			public const int in_pt_middle = 2131493979;
 			
 			// aapt resource value: 0x7f0c045c
-			public const int menu_change_password = 2131493980;
+			public const int in_pt_ssn = 2131493980;
 			
 			// aapt resource value: 0x7f0c045d
-			public const int menu_nav_explore = 2131493981;
+			public const int in_vt_ssn = 2131493981;
 			
 			// aapt resource value: 0x7f0c045e
-			public const int menu_nav_help = 2131493982;
+			public const int labelContactRequested = 2131493982;
 			
 			// aapt resource value: 0x7f0c045f
-			public const int menu_nav_move_planner = 2131493983;
+			public const int labelContactRequestedDate = 2131493983;
 			
 			// aapt resource value: 0x7f0c0460
-			public const int menu_nav_notifications_img = 2131493984;
+			public const int labelRate = 2131493984;
 			
 			// aapt resource value: 0x7f0c0461
-			public const int menu_nav_notifications_text = 2131493985;
+			public const int labelSupplierName = 2131493985;
 			
 			// aapt resource value: 0x7f0c0462
-			public const int menu_nav_offers = 2131493986;
+			public const int labelTaskDescription = 2131493986;
 			
 			// aapt resource value: 0x7f0c0463
-			public const int menu_nav_services = 2131493987;
+			public const int labelTaskDueDate = 2131493987;
 			
 			// aapt resource value: 0x7f0c0464
-			public const int menu_nav_wishlist_img = 2131493988;
+			public const int linearLayoutRateSupplier = 2131493988;
 			
 			// aapt resource value: 0x7f0c0465
-			public const int menu_nav_wishlist_text = 2131493989;
+			public const int mailing_address = 2131493989;
 			
 			// aapt resource value: 0x7f0c0466
-			public const int menu_profile = 2131493990;
+			public const int mapview = 2131493990;
 			
 			// aapt resource value: 0x7f0c0467
-			public const int message = 2131493991;
+			public const int menu_change_password = 2131493991;
 			
 			// aapt resource value: 0x7f0c0468
-			public const int moreArrow = 2131493992;
+			public const int menu_delete_bank = 2131493992;
 			
 			// aapt resource value: 0x7f0c0469
-			public const int moveAndDatePager = 2131493993;
+			public const int menu_nav_explore = 2131493993;
 			
 			// aapt resource value: 0x7f0c046a
-			public const int myProfilePager = 2131493994;
+			public const int menu_nav_help = 2131493994;
 			
 			// aapt resource value: 0x7f0c046b
-			public const int myProfileTabs = 2131493995;
+			public const int menu_nav_move_planner = 2131493995;
 			
 			// aapt resource value: 0x7f0c046c
-			public const int nav_users_profile_menu_change_password_btn = 2131493996;
+			public const int menu_nav_notifications_img = 2131493996;
 			
 			// aapt resource value: 0x7f0c046d
-			public const int nav_users_profile_menu_logout_btn = 2131493997;
+			public const int menu_nav_notifications_text = 2131493997;
 			
 			// aapt resource value: 0x7f0c046e
-			public const int notificationContent = 2131493998;
+			public const int menu_nav_offers = 2131493998;
 			
 			// aapt resource value: 0x7f0c046f
-			public const int notificationTime = 2131493999;
+			public const int menu_nav_services = 2131493999;
 			
 			// aapt resource value: 0x7f0c0470
-			public const int notificationTitle = 2131494000;
+			public const int menu_nav_wishlist_img = 2131494000;
 			
 			// aapt resource value: 0x7f0c0471
-			public const int pagerslidingtabProfile = 2131494001;
+			public const int menu_nav_wishlist_text = 2131494001;
 			
 			// aapt resource value: 0x7f0c0472
-			public const int pagertab = 2131494002;
+			public const int menu_profile = 2131494002;
 			
 			// aapt resource value: 0x7f0c0473
-			public const int ratingBar = 2131494003;
+			public const int menu_save_bank = 2131494003;
 			
 			// aapt resource value: 0x7f0c0474
-			public const int service_category = 2131494004;
+			public const int menu_save_profile = 2131494004;
 			
 			// aapt resource value: 0x7f0c0475
-			public const int sp_pt_accompanied = 2131494005;
+			public const int menu_submit_ticket = 2131494005;
 			
 			// aapt resource value: 0x7f0c0476
-			public const int sp_pt_owner_renter = 2131494006;
+			public const int message = 2131494006;
 			
 			// aapt resource value: 0x7f0c0477
-			public const int sp_pt_taxfilingstatus = 2131494007;
+			public const int moreArrow = 2131494007;
 			
 			// aapt resource value: 0x7f0c0478
-			public const int supplierServiceDescTxt = 2131494008;
+			public const int moveAndDatePager = 2131494008;
 			
 			// aapt resource value: 0x7f0c0479
-			public const int supplierServiceNameTxt = 2131494009;
+			public const int move_planner_move_budget_total_cost = 2131494009;
 			
 			// aapt resource value: 0x7f0c047a
-			public const int suppliercouponTxt = 2131494010;
+			public const int myProfilePager = 2131494010;
 			
 			// aapt resource value: 0x7f0c047b
-			public const int supportTicketCategory = 2131494011;
+			public const int myProfileTabs = 2131494011;
 			
 			// aapt resource value: 0x7f0c047c
-			public const int swipeRefresher = 2131494012;
+			public const int my_service_details_details = 2131494012;
 			
 			// aapt resource value: 0x7f0c047d
-			public const int swipeRefresherEmpty = 2131494013;
+			public const int my_service_details_details_tab = 2131494013;
 			
 			// aapt resource value: 0x7f0c047e
-			public const int terms_and_conditions = 2131494014;
+			public const int my_service_details_summary = 2131494014;
 			
 			// aapt resource value: 0x7f0c047f
-			public const int til_vt_ssn = 2131494015;
+			public const int my_service_details_suppliers_tab = 2131494015;
 			
 			// aapt resource value: 0x7f0c0480
-			public const int txt1 = 2131494016;
+			public const int nav_users_profile_menu_change_password_btn = 2131494016;
 			
 			// aapt resource value: 0x7f0c0481
-			public const int txtAccountNumber = 2131494017;
+			public const int nav_users_profile_menu_logout_btn = 2131494017;
 			
 			// aapt resource value: 0x7f0c0482
-			public const int txtBankName = 2131494018;
+			public const int notificationContent = 2131494018;
 			
 			// aapt resource value: 0x7f0c0483
-			public const int user_acceptance_accept = 2131494019;
+			public const int notificationRead = 2131494019;
 			
 			// aapt resource value: 0x7f0c0484
-			public const int user_acceptance_cancel = 2131494020;
+			public const int notificationTime = 2131494020;
 			
 			// aapt resource value: 0x7f0c0485
-			public const int user_acceptance_decline = 2131494021;
+			public const int notificationTitle = 2131494021;
 			
 			// aapt resource value: 0x7f0c0486
-			public const int user_acceptance_done = 2131494022;
+			public const int pagerslidingtabProfile = 2131494022;
 			
 			// aapt resource value: 0x7f0c0487
-			public const int viewPagerProfile = 2131494023;
+			public const int pagertab = 2131494023;
 			
 			// aapt resource value: 0x7f0c0488
-			public const int viewpager = 2131494024;
+			public const int ratingBar = 2131494024;
 			
 			// aapt resource value: 0x7f0c0489
-			public const int webview = 2131494025;
+			public const int service_category = 2131494025;
+			
+			// aapt resource value: 0x7f0c048a
+			public const int sp_pt_accompanied = 2131494026;
+			
+			// aapt resource value: 0x7f0c048b
+			public const int sp_pt_owner_renter = 2131494027;
+			
+			// aapt resource value: 0x7f0c048c
+			public const int sp_pt_taxfilingstatus = 2131494028;
+			
+			// aapt resource value: 0x7f0c048d
+			public const int special_offer_details_expires = 2131494029;
+			
+			// aapt resource value: 0x7f0c048e
+			public const int supplierServiceDescTxt = 2131494030;
+			
+			// aapt resource value: 0x7f0c048f
+			public const int supplierServiceNameTxt = 2131494031;
+			
+			// aapt resource value: 0x7f0c0490
+			public const int supplierServiceWishListChk = 2131494032;
+			
+			// aapt resource value: 0x7f0c0491
+			public const int suppliercouponTxt = 2131494033;
+			
+			// aapt resource value: 0x7f0c0492
+			public const int supportTicketCategory = 2131494034;
+			
+			// aapt resource value: 0x7f0c0493
+			public const int swipeRefresher = 2131494035;
+			
+			// aapt resource value: 0x7f0c0494
+			public const int swipeRefresherEmpty = 2131494036;
+			
+			// aapt resource value: 0x7f0c0495
+			public const int task_detail_delete = 2131494037;
+			
+			// aapt resource value: 0x7f0c0496
+			public const int task_detail_save = 2131494038;
+			
+			// aapt resource value: 0x7f0c0497
+			public const int task_list_add = 2131494039;
+			
+			// aapt resource value: 0x7f0c0498
+			public const int terms_and_conditions = 2131494040;
+			
+			// aapt resource value: 0x7f0c0499
+			public const int til_vt_ssn = 2131494041;
+			
+			// aapt resource value: 0x7f0c049a
+			public const int txt1 = 2131494042;
+			
+			// aapt resource value: 0x7f0c049b
+			public const int txtAccountNumber = 2131494043;
+			
+			// aapt resource value: 0x7f0c049c
+			public const int txtBankName = 2131494044;
+			
+			// aapt resource value: 0x7f0c049d
+			public const int user_acceptance_accept = 2131494045;
+			
+			// aapt resource value: 0x7f0c049e
+			public const int user_acceptance_cancel = 2131494046;
+			
+			// aapt resource value: 0x7f0c049f
+			public const int user_acceptance_decline = 2131494047;
+			
+			// aapt resource value: 0x7f0c04a0
+			public const int user_acceptance_done = 2131494048;
+			
+			// aapt resource value: 0x7f0c04a1
+			public const int viewPagerProfile = 2131494049;
+			
+			// aapt resource value: 0x7f0c04a2
+			public const int viewpager = 2131494050;
+			
+			// aapt resource value: 0x7f0c04a3
+			public const int webview = 2131494051;
 		}
 		
 		public partial class Layout
@@ -575,10 +653,13 @@ namespace PrineZa.Droid
 		{
 			
 			// aapt resource value: 0x7f0e0100
-			public const int customersupport = 2131624192;
+			public const int bank_details_menu = 2131624192;
 			
 			// aapt resource value: 0x7f0e0101
-			public const int profilemenu = 2131624193;
+			public const int customersupport = 2131624193;
+			
+			// aapt resource value: 0x7f0e0102
+			public const int profilemenu = 2131624194;
 		}
 		
 		public partial class Mipmap

@@ -81,7 +81,7 @@ namespace SymeFen.Platform
             var current = RBActivityBase.CurrentActivity;
             if (typeof(Fragment).IsAssignableFrom(type))
             {
-                ShowInMainFrame((MainActivity)current, (Fragment)Activator.CreateInstance(type));
+                ShowInMainFrame((Fragment)Activator.CreateInstance(type));
                 return;
             }
             if (removeLastPage && current.GetType() != type)
@@ -105,8 +105,15 @@ namespace SymeFen.Platform
             current.StartActivity(new Intent(current, type));
         }
 
-        static void ShowInMainFrame(MainActivity main, Fragment fragment)
+        // the activities above the main one (a page opened from an activity page) are closed first
+        static async void ShowInMainFrame(Fragment fragment)
         {
+            while (!(RBActivityBase.CurrentActivity is MainActivity))
+            {
+                RBActivityBase.CurrentActivity.Finish();
+                await System.Threading.Tasks.Task.Yield();
+            }
+            var main = (MainActivity)RBActivityBase.CurrentActivity;
             main.SupportFragmentManager.BeginTransaction().Add(Resource.Id.MainFrame, fragment).Hide(fragment).Commit();
             main.SupportFragmentManager.ExecutePendingTransactions();
             main.ShowFragment(new FragmentWithPage(fragment, 0));

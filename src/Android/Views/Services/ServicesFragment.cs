@@ -24,13 +24,15 @@ namespace PrineZa.Droid.Views.Services
 
         SimplePageAdapter _pageAdapter;
 
-        public override void HandleLoadedData()
+        public override void SetBinding(View v)
         {
-            SetupPage();
+            if (_pageAdapter == null)
+                SetupPage();
         }
 
         public void SetupPage()
         {
+            SymeFen.App.Locator.GetViewModel<ServicesViewModel>().ResetViewModel();
             _pageAdapter = new SimplePageAdapter(ChildFragmentManager);
 
             _pageAdapter.AddFragment("Services", new ServicesServicesTabFragment());

@@ -50,6 +50,7 @@ namespace PrineZa.Droid.Views.Navigation
                 SwipeRefreshLayout.Refresh += SwipeRefreshLayout_Refresh;
 
                 SwipeRefreshLayoutEmpty.Refresh += SwipeRefreshLayout_Refresh;
+                WishListListControl.ItemClick += (sender, e) => ViewModel.WishlistItemTappedCommand.Execute(((Controls.WishListAdapter)WishListListControl.Adapter)[e.Position]);
 
                 _view.FindViewById<TextView>(Resource.Id.hubWishListText).Text = ViewModel.GetResourceString("lblSubText");
 

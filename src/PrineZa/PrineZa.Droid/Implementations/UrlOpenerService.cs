@@ -13,6 +13,7 @@ namespace SymeFen.Core
             {
                 var uri = Android.Net.Uri.Parse(url);
                 var intent = new Intent(Intent.ActionView, uri);
+                intent.AddFlags(ActivityFlags.NewTask);
                 Application.Context.ApplicationContext.StartActivity(intent);
             }
             catch

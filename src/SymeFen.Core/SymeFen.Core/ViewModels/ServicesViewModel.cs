@@ -643,6 +643,8 @@ namespace PrineZa.Core.ViewModels
                             var vm = GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>();
 
                             vm.CurrentValdaZa.MyServices.Add(_result.Result);
+                            item.IsInMyServices = true;
+                            this.RaisePropertyChanged(SupplierServicesPropertyName);
 
                             var errMsg = this.GetErrorMessage(5);
                             var _keepBrowsing = await this.ShowYesNo(string.Format(errMsg.Message, item.Name), errMsg.Title, "Keep Browsing", "Go To My Services");

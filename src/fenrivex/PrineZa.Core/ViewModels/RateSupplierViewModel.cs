@@ -7,6 +7,7 @@ using SymeFen.Analytics;
 using SymeFen.Core;
 using SymeFen.Core.ViewModels;
 using System;
+using System.Linq;
 
 
 namespace PrineZa.Core.ViewModels
@@ -139,7 +140,8 @@ namespace PrineZa.Core.ViewModels
                                 }
                                 else
                                 {
-                                    MyService = result.Result;
+                                    MyService = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa.MyServices.First(m => m.MyServiceId == result.Result.MyServiceId);
+                                    MyService.Merge(result.Result);
 
                                     var myServiceItem = SimpleIoc.Default.GetInstance<MyServiceItemViewModel>();
                                     myServiceItem.MyServiceItem = MyService;

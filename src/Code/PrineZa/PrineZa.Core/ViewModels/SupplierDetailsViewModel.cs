@@ -219,6 +219,8 @@ namespace PrineZa.Core.ViewModels
                         else
                         {
                             SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa.MyServices.Add(result.Result);
+                            item.IsInMyServices = true;
+                            this.RaisePropertyChanged(SupplierPropertyName);
                         }
 
                         if (await this.ShowYesNo(5, item.Name))

@@ -43,6 +43,8 @@ namespace PrineZa.Droid.Views.Navigation.Controls
             if (view == null)
             {
                 view = _context.LayoutInflater.Inflate(Resource.Layout.simplenotificationitem, null);
+                view.FindViewById<Button>(Resource.Id.notificationRead).Click += (sender, e) =>
+                    SymeFen.App.Locator.GetViewModel<PrineZa.Core.ViewModels.NotificationsViewModel>().SetNotificationToReadClickedCommand.Execute(this[(int)((Button)sender).GetTag(Resource.Id.notificationRead)]);
             }
 
             var item = this[position];
@@ -59,6 +61,7 @@ namespace PrineZa.Droid.Views.Navigation.Controls
                 timeStr = "Just Now";
             }
             view.FindViewById<TextView>(Resource.Id.notificationTime).Text = timeStr;
+            view.FindViewById<Button>(Resource.Id.notificationRead).SetTag(Resource.Id.notificationRead, position);
             return view;
         }
     }

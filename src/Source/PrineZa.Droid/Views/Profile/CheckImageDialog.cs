@@ -29,5 +29,10 @@ namespace PrineZa.Droid.Views.Profile
                 imageControl.SetImageBitmap(img);
             }
         }
+
+        protected override void Toolbar_NavigationClick(object sender, Android.Support.V7.Widget.Toolbar.NavigationClickEventArgs e)
+        {
+            ViewModel.NavigationService.DismissModalDialog();
+        }
     }
 }

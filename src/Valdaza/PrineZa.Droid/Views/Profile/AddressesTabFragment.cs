@@ -163,14 +163,19 @@ namespace PrineZa.Droid.Views.Profile {
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.City = item;
         }
 
-        private void MailingCountry_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
+        private async void MailingCountry_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
             if (e.Position == -1) {
                 return;
             }
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
+            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Country)) return;
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Country = item;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Region = null;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.City = null;
+            this.MailingState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
+            this.MailingCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
         }
 
         private void DestinationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -191,14 +196,19 @@ namespace PrineZa.Droid.Views.Profile {
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.City = item;
         }
 
-        private void DestinationCountry_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
+        private async void DestinationCountry_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
             if (e.Position == -1) {
                 return;
             }
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
+            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Country)) return;
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Country = item;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Region = null;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.City = null;
+            this.DestinationState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
+            this.DestinationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
         }
 
         private void OriginationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -219,14 +229,19 @@ namespace PrineZa.Droid.Views.Profile {
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = item;
         }
 
-        private void OriginationCountryItemSelected(object send, AdapterView.ItemSelectedEventArgs args) {
+        private async void OriginationCountryItemSelected(object send, AdapterView.ItemSelectedEventArgs args) {
             if (args.Position == -1) {
                 return;
             }
             var adapter = (ArrayAdapter<Country>)(object)(send as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(args.Position);
 
+            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Country)) return;
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Country = item;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Region = null;
+            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = null;
+            this.OriginationState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
+            this.OriginationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
         }
 
         async Task SetupAddress(Address add, Spinner country, Spinner state, Spinner city, EditText street, EditText zip) {
@@ -290,6 +305,7 @@ namespace PrineZa.Droid.Views.Profile {
             var spin = sender as RBMaterialSpinner;
             var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
+            if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Region)) return;
 
             var cities = await App.Locator.GetViewModel<CustomerProfileViewModel>().GetCitiesForRegion(region.RegionId, false);
             this.DestinationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);
@@ -304,6 +320,7 @@ namespace PrineZa.Droid.Views.Profile {
             var spin = sender as RBMaterialSpinner;
             var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
+            if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Region)) return;
 
             var cities = await App.Locator.GetViewModel<CustomerProfileViewModel>().GetCitiesForRegion(region.RegionId, false);
             this.OriginationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);
@@ -318,6 +335,7 @@ namespace PrineZa.Droid.Views.Profile {
             var spin = sender as RBMaterialSpinner;
             var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
+            if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Region)) return;
 
             var cities = await App.Locator.GetViewModel<CustomerProfileViewModel>().GetCitiesForRegion(region.RegionId, false);
             this.MailingCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);

@@ -234,6 +234,7 @@ namespace PrineZa.Droid.Views
 
         public void ShowFragment(FragmentWithPage fragment, bool addToStack = true)
         {
+            LocationFragment.ViewIsVisible = fragment.Fragment == exploreLocationFragment && exploreLocationFragment.LocationFragmentWouldBeVisible;
 
             if (fragment.Fragment.IsVisible)
             {
