@@ -78,29 +78,35 @@ namespace SymeFen.Platform
             PageViewModel(lastPageKey)?.ViewDidDisappear(lastPageKey, !removeLastPage);
             PageViewModel(pageKey).ViewWillAppear(pageKey);
 
-            var current = RBActivityBase.CurrentActivity;
             if (typeof(Fragment).IsAssignableFrom(type))
             {
                 ShowInMainFrame((Fragment)Activator.CreateInstance(type));
                 return;
             }
-            if (removeLastPage && current.GetType() != type)
-            {
-                current.Finish();
-                current = RBActivityBase.CurrentActivity;
-            }
-            StartActivity(current, pageKey, type);
+            StartActivity(pageKey, type, removeLastPage);
         }
 
         public void ShowModalDialog(string pageKey, object parameter = null)
         {
             PageViewModel(pageKey).ViewWillAppear(pageKey);
             IsModalVisible = true;
-            StartActivity(RBActivityBase.CurrentActivity, pageKey, _Pages[pageKey]);
+            StartActivity(pageKey, _Pages[pageKey], false);
         }
 
-        static void StartActivity(RBActivityBase current, string pageKey, Type type)
+        // the page in front is closed first when asked, and when it has closed the next page starts from the one below
+        // (the main activity takes its own page back and shows the tab its view model asks for)
+        static async void StartActivity(string pageKey, Type type, bool removeLastPage)
         {
+            var current = RBActivityBase.CurrentActivity;
+            if (removeLastPage && current.GetType() != type)
+            {
+                current.Finish();
+                while (RBActivityBase.CurrentActivity == current)
+                {
+                    await System.Threading.Tasks.Task.Yield();
+                }
+                current = RBActivityBase.CurrentActivity;
+            }
             RBActivityBase.NextPageKey = pageKey;
             current.StartActivity(new Intent(current, type));
         }
