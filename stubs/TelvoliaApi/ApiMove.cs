@@ -190,7 +190,6 @@ static partial class Api
         rt.Delete(B + "/{id:int}", r =>
         {
             var ms = Mine(r);
-            if (J.B(ms["SupplierContactRequested"])) throw J.Bad("A service whose supplier was contacted cannot be deleted.");
             r.L("MyServices").Remove(ms);
             return null;
         });

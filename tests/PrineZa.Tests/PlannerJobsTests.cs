@@ -174,12 +174,9 @@ namespace PrineZa.Tests
         }
 
         [Fact]
-        public void AServiceIsDeletedAfterConfirmingUnlessItsSupplierWasContacted()
+        public void AServiceIsDeletedAfterConfirming()
         {
-            var screen = Run("page move_planner_pager 0", "row my_services_service_list 0", "tap my_service_details_remove_button", "button Yes");
-            Assert.Contains("A service whose supplier was contacted cannot be deleted.", screen);
-
-            screen = Run("button OK", "back", "row my_services_service_list 1", "tap my_service_details_remove_button");
+            var screen = Run("page move_planner_pager 0", "row my_services_service_list 1", "tap my_service_details_remove_button");
             Assert.Contains("Do you want to remove this service from My Services?", screen);
             screen = Run("button Yes");
             Assert.Contains("my_services_service_list ListView 1 rows\n  [0] Household Moving", screen);
