@@ -93,20 +93,15 @@ namespace SymeFen.Platform
             StartActivity(pageKey, _Pages[pageKey], false);
         }
 
-        // the page in front is closed first when asked, and when it has closed the next page starts from the one below
+        // the page in front is closed first when asked, then the next page starts from the one below
         // (the main activity takes its own page back and shows the tab its view model asks for)
         static async void StartActivity(string pageKey, Type type, bool removeLastPage)
         {
-            var current = RBActivityBase.CurrentActivity;
-            if (removeLastPage && current.GetType() != type)
+            if (removeLastPage && RBActivityBase.CurrentActivity.GetType() != type)
             {
-                current.Finish();
-                while (RBActivityBase.CurrentActivity == current)
-                {
-                    await System.Threading.Tasks.Task.Yield();
-                }
-                current = RBActivityBase.CurrentActivity;
+                await CloseCurrentActivity();
             }
+            var current = RBActivityBase.CurrentActivity;
             RBActivityBase.NextPageKey = pageKey;
             current.StartActivity(new Intent(current, type));
         }
@@ -116,13 +111,23 @@ namespace SymeFen.Platform
         {
             while (!(RBActivityBase.CurrentActivity is MainActivity))
             {
-                RBActivityBase.CurrentActivity.Finish();
-                await System.Threading.Tasks.Task.Yield();
+                await CloseCurrentActivity();
             }
             var main = (MainActivity)RBActivityBase.CurrentActivity;
             main.SupportFragmentManager.BeginTransaction().Add(Resource.Id.MainFrame, fragment).Hide(fragment).Commit();
             main.SupportFragmentManager.ExecutePendingTransactions();
             main.ShowFragment(new FragmentWithPage(fragment, 0));
+        }
+
+        // finishes the activity in front and waits until the one below has resumed
+        static async System.Threading.Tasks.Task CloseCurrentActivity()
+        {
+            var current = RBActivityBase.CurrentActivity;
+            current.Finish();
+            while (RBActivityBase.CurrentActivity == current)
+            {
+                await System.Threading.Tasks.Task.Yield();
+            }
         }
 
         #endregion

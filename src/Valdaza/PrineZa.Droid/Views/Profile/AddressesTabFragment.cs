@@ -170,12 +170,7 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
-            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Country)) return;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Country = item;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Region = null;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.City = null;
-            this.MailingState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
-            this.MailingCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
+            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress, item, this.MailingState, this.MailingCity);
         }
 
         private void DestinationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -203,12 +198,7 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
-            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Country)) return;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Country = item;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Region = null;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.City = null;
-            this.DestinationState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
-            this.DestinationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
+            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress, item, this.DestinationState, this.DestinationCity);
         }
 
         private void OriginationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -236,12 +226,17 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(send as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(args.Position);
 
-            if (item.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Country)) return;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Country = item;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Region = null;
-            ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = null;
-            this.OriginationState.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(item.CountryId, false));
-            this.OriginationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
+            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress, item, this.OriginationState, this.OriginationCity);
+        }
+
+        // a new country empties the address's state and city and lists the country's states
+        async Task CountryChanged(Address address, Country country, Spinner state, Spinner city) {
+            if (country.Equals(address.Country)) return;
+            address.Country = country;
+            address.Region = null;
+            address.City = null;
+            state.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(country.CountryId, false));
+            city.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
         }
 
         async Task SetupAddress(Address add, Spinner country, Spinner state, Spinner city, EditText street, EditText zip) {
