@@ -30,7 +30,8 @@ namespace PrineZa.Tests
         public void TasksAreListedByMilestoneAndTheMilestonePickersFilterThem()
         {
             var screen = Run("tap move_planner_my_tasks_milestone_style");
-            Assert.Contains($"[0] {Shown(0)} | Today\n  [1] [ ] | Book the movers | Due {Shown(20)}\n  [2] {Shown(25)} | House hunting trip\n  [3] [ ] | Transfer school records", screen);
+            // the lease, due before today, stands under the earliest milestone
+            Assert.Contains($"[0] {Shown(0)} | Today\n  [1] [x] | Sign the apartment lease | Due {Shown(-5)}\n  [2] [ ] | Book the movers | Due {Shown(20)}\n  [3] {Shown(25)} | House hunting trip\n  [4] [ ] | Transfer school records", screen);
 
             screen = Run("pick move_planer_my_tasks_from_date 1", "pick move_planer_my_tasks_to_date 1", "tap move_planner_my_tasks_task_style");
             Assert.Contains("move_planer_my_tasks_to_date Spinner selected \"House hunting trip\"", screen);
@@ -57,12 +58,12 @@ namespace PrineZa.Tests
 
             // due on the house hunting trip, it stands under that milestone
             screen = Run("tap move_planner_my_tasks_milestone_style");
-            Assert.Contains($"[2] {Shown(25)} | House hunting trip\n  [3] [ ] | Pack the books", screen);
+            Assert.Contains($"[3] {Shown(25)} | House hunting trip\n  [4] [ ] | Pack the books", screen);
 
-            screen = Run($"row {Tasks} 3 moreArrow", "type task_details_task_name Pack the books and toys", "menu task_detail_save");
-            Assert.Contains("[3] [ ] | Pack the books and toys", screen);
+            screen = Run($"row {Tasks} 4 moreArrow", "type task_details_task_name Pack the books and toys", "menu task_detail_save");
+            Assert.Contains("[4] [ ] | Pack the books and toys", screen);
 
-            Assert.Contains("Do you want to delete this task?", Run($"row {Tasks} 3 moreArrow", "menu task_detail_delete"));
+            Assert.Contains("Do you want to delete this task?", Run($"row {Tasks} 4 moreArrow", "menu task_detail_delete"));
             Assert.DoesNotContain("Pack the books", Run("button Yes"));
         }
 
@@ -73,12 +74,12 @@ namespace PrineZa.Tests
             Assert.Contains("Please enter a name for the milestone.", Run("menu task_list_add", "menu task_detail_save"));
 
             var screen = Run("button OK", "type milestone_details_milestone_name Movers pack", "tap milestone_details_milestone_date", "date " + Day(58), "menu task_detail_save");
-            Assert.Contains($"[5] {Shown(58)} | Movers pack\n  [6] {Shown(60)} | Moving", screen);
+            Assert.Contains($"[6] {Shown(58)} | Movers pack\n  [7] {Shown(60)} | Moving", screen);
 
-            screen = Run($"row {Tasks} 5", "type milestone_details_milestone_name Movers load", "menu task_detail_save");
-            Assert.Contains($"[5] {Shown(58)} | Movers load", screen);
+            screen = Run($"row {Tasks} 6", "type milestone_details_milestone_name Movers load", "menu task_detail_save");
+            Assert.Contains($"[6] {Shown(58)} | Movers load", screen);
 
-            Assert.Contains("Do you want to delete this milestone?", Run($"row {Tasks} 5", "menu task_detail_delete"));
+            Assert.Contains("Do you want to delete this milestone?", Run($"row {Tasks} 6", "menu task_detail_delete"));
             Assert.DoesNotContain("Movers load", Run("button Yes"));
         }
 
@@ -88,12 +89,12 @@ namespace PrineZa.Tests
             var screen = Run("tap move_planner_my_tasks_milestone_style", $"row {Tasks} 0");
             Assert.Contains(Tasks + " ListView", screen);
 
-            screen = Run($"row {Tasks} 5");
+            screen = Run($"row {Tasks} 6");
             Assert.Contains("milestone_details_milestone_name EditText \"Moving\" hint \"Milestone name\" (disabled)", screen);
             Assert.DoesNotContain("task_detail_delete", screen);
 
             screen = Run("tap milestone_details_milestone_date", "date " + Day(70), "menu task_detail_save");
-            Assert.Contains($"[6] {Shown(70)} | Moving", screen);
+            Assert.Contains($"[7] {Shown(70)} | Moving", screen);
             Assert.Contains($"menu_movedate TextView \"{Shown(70)}\"", Run("drawer"));
         }
 
