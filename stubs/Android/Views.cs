@@ -84,6 +84,12 @@ namespace Android.Views
         }
         public bool RequestFocusFromTouch() => RequestFocus();
         public void ClearFocus() { var a = OwnerActivity; if (a != null && a.Focused == this) SetFocus(a, null); }
+        // A focused view that leaves the window loses focus there, as on a phone.
+        internal static void LoseFocus(View leaving)
+        {
+            var a = leaving.OwnerActivity;
+            for (var v = a?.Focused; v != null; v = v.ParentGroup) if (v == leaving) { SetFocus(a, null); return; }
+        }
         static void SetFocus(Activity a, View v)
         {
             var old = a.Focused;
@@ -116,10 +122,10 @@ namespace Android.Views
             child.ParentGroup = this;
             if (index < 0) Children.Add(child); else Children.Insert(index, child);
         }
-        public virtual void RemoveView(View view) { if (view != null && Children.Remove(view)) view.ParentGroup = null; }
+        public virtual void RemoveView(View view) { if (view != null && Children.Contains(view)) { LoseFocus(view); Children.Remove(view); view.ParentGroup = null; } }
         public virtual int ChildCount => Children.Count;
         public virtual View GetChildAt(int index) => index >= 0 && index < Children.Count ? Children[index] : null;
-        public virtual void RemoveAllViews() { foreach (var c in Children) c.ParentGroup = null; Children.Clear(); }
+        public virtual void RemoveAllViews() { foreach (var c in Children.ToList()) LoseFocus(c); foreach (var c in Children) c.ParentGroup = null; Children.Clear(); }
         internal override View FindById(int id)
         {
             var self = base.FindById(id);

@@ -98,13 +98,15 @@ namespace AndroidDevice
             AppHost.LaunchMain();
         }
 
-        // Runs the UI thread until nothing is queued, no network call is pending and no async handler still runs (or one waits on the user's answer to a dialog).
+        // Runs the UI thread until nothing is queued, no network call is pending, no background continuation waits for a worker
+        // and no async handler still runs (or one waits on the user's answer to a dialog).
         static void PumpUntilIdle()
         {
             var sw = Stopwatch.StartNew();
             while (true)
             {
                 if (ui.RunOne() || AppHost.Layout()) continue;
+                if (ThreadPool.PendingWorkItemCount > 0) { ui.Touch(); Thread.Sleep(2); }
                 var quiet = ui.Quiet.TotalMilliseconds;
                 if (ui.HttpInFlight <= 0 && quiet > 60
                     && (ui.Ops <= 0 || TopDialogs.Any(d => !(d is ProgressDialog)) || quiet > 1500)) break;

@@ -232,7 +232,8 @@ namespace PrineZa.Tests
             Assert.Contains("[2] Storage | Secure, climate-controlled storage for as long as you need. | Add to wish list", Run("row recommended_service_list 2 recommended_list_favorite"));
 
             Assert.Contains("Storage has been added to My Services. Do you want to go back to My Services?", Run("row recommended_service_list 2 recommended_list_button"));
-            Assert.Contains("[2] Storage | Choose Supplier", Run("button Yes"));
+            Assert.Contains("[2] Storage | Secure, climate-controlled storage for as long as you need. | In My Services", Run("button No"));
+            Assert.Contains("[2] Storage | Choose Supplier", Run("back"));
         }
     }
 }

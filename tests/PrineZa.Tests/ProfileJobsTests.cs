@@ -101,13 +101,17 @@ namespace PrineZa.Tests
             Assert.Contains("OrigCity RBMaterialSpinner selected \"Chicago\"", lumpSum);
             Assert.Contains("CurrentSalaryEditText EditText \"98,000.00\"", lumpSum);
             Assert.Contains("selected none of [Austin, Houston, Round Rock]", Run("pick OrigState 2"));
-            Run("pick OrigCity 1", "pick DestCity 2", "type CurrentSalaryEditText 101500", "pick CurrentSalaryCurrencyDropDown 1",
-                "type NewSalaryEditText 120000.50", "pick NewSalaryCurrencyDropDown 2", "pick NumDeps12to16DropDown 0", "pick NumDeps17to24DropDown 2");
+            Assert.Contains("DestState RBMaterialSpinner selected none of [Bavaria, Berlin] hint \"State\"\nDestCity RBMaterialSpinner selected none of []", Run("pick DestCountry 1"));
+            Run("pick OrigCity 1", "pick DestState 0", "pick DestCity 0", "type CurrentSalaryEditText 101500", "pick CurrentSalaryCurrencyDropDown 1",
+                "pick NewSalaryCurrencyDropDown 2", "pick NumDeps12to16DropDown 0", "pick NumDeps17to24DropDown 2", "type NewSalaryEditText 120000.50");
 
-            SaveAndSignInAgain();
+            // the rebuilt tabs leave the salary's focus behind
+            Assert.Contains("hint \"Verify SSN\"", Run("menu menu_save_profile", "button OK", "page myProfilePager 0", "tap ButtonToggle"));
+            Run("drawer", "tap nav_users_profile_menu_logout_btn");
+            SignIn();
             lumpSum = Run("drawer", "tap menu_profile", "page myProfilePager 2");
             Assert.Contains("OrigCity RBMaterialSpinner selected \"Houston\"", lumpSum);
-            Assert.Contains("DestCity RBMaterialSpinner selected \"Round Rock\"", lumpSum);
+            Assert.Contains("DestCity RBMaterialSpinner selected \"Munich\"", lumpSum);
             Assert.Contains("CurrentSalaryEditText EditText \"101,500.00\"", lumpSum);
             Assert.Contains("CurrentSalaryCurrencyDropDown RBMaterialSpinner selected \"CAD\"", lumpSum);
             Assert.Contains("NewSalaryEditText EditText \"120,000.50\"", lumpSum);
@@ -229,6 +233,8 @@ namespace PrineZa.Tests
             Assert.Contains("[0] Hill Country Hospital", Run("tap explore_location_drag_view"));
             Assert.DoesNotContain("explore_location_list", Run("tap explore_location_drag_view"));
             Assert.StartsWith("== MainActivity: Move Planner", Run("back"));
+            Run("drawer", "tap nav_users_profile_menu_logout_btn");
+            Assert.Contains("markers: \"Congress Avenue Kitchen\"", SignIn() + Run("drawer", "menu menu_nav_explore"));
         }
 
         [Fact]
@@ -242,6 +248,8 @@ namespace PrineZa.Tests
                 Assert.Contains($"url http://www.rdesk.com/communityinfo/CommunityReports.aspx?ReportName={reports[tab]}&StateCode=TX&City=Austin&ZipCode=78704&Street=2101+S+Lamar+Blvd",
                     Run("page viewpager " + tab));
             }
+            Run("drawer", "tap menu_profile", "page viewPagerProfile 0", "page moveAndDatePager 1", "pick addressesDestCity 2", "menu menu_save_profile", "button OK");
+            Assert.Contains("&City=Round+Rock&", Run("drawer", "menu menu_nav_explore"));
         }
 
         #endregion

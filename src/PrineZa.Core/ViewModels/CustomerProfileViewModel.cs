@@ -125,6 +125,7 @@ namespace PrineZa.Core.ViewModels
                             return;
                         }
                         CustomerProfile = result.Result;
+                        SimpleIoc.Default.GetInstance<ExploreLocationViewModel>().ResetViewModel();
                         IsLoading = false;
                         await ShowOk(4);
                     }
@@ -202,7 +203,8 @@ namespace PrineZa.Core.ViewModels
 
         static decimal? ParseAmount(string value)
         {
-            return decimal.TryParse(value, NumberStyles.Currency, CultureInfo.CurrentCulture, out var amount) ? amount : (decimal?)null;
+            decimal amount;
+            return decimal.TryParse(value, NumberStyles.Currency, CultureInfo.CurrentCulture, out amount) ? amount : (decimal?)null;
         }
 
         #endregion

@@ -23,6 +23,13 @@ namespace PrineZa.Core.ViewModels
 
         Address Destination => SimpleIoc.Default.GetInstance<CustomerProfileService>().LastCustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress;
 
+        // a new sign-in or a saved profile may change the destination: the next visit loads its places again
+        public override void ResetViewModel()
+        {
+            _ExploreLocationItems = null;
+            base.ResetViewModel();
+        }
+
         // <PropertyResource name="ExploreLocationItems" type="List<ExploreLocationItem>">
         public const string ExploreLocationItemsPropertyName = "ExploreLocationItems";
         private List<ExploreLocationItem> _ExploreLocationItems = null;

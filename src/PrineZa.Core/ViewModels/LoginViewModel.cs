@@ -167,6 +167,7 @@ namespace PrineZa.Core.ViewModels
                 Analytics.RegisterDeviceToUser(profile.Result.Email, string.Format("{0} {1}", profile.Result.FirstName, profile.Result.LastName));
                 Password = string.Empty;
                 SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().ResetViewModel();
+                SimpleIoc.Default.GetInstance<ExploreLocationViewModel>().ResetViewModel();
 
                 if (closeCurrentPage)
                 {

@@ -37,7 +37,8 @@ namespace SymeFen.Platform
                 {
                     return null;
                 }
-                if (activity is MainActivity main)
+                var main = activity as MainActivity;
+                if (main != null)
                 {
                     var fragment = main.SupportFragmentManager.Fragments.LastOrDefault(f => f.IsVisible && _Pages.ContainsValue(f.GetType()));
                     if (fragment != null)
@@ -69,7 +70,8 @@ namespace SymeFen.Platform
 
         public void NavigateTo(string pageKey, bool removeLastPage)
         {
-            if (!_Pages.TryGetValue(pageKey, out var type))
+            Type type;
+            if (!_Pages.TryGetValue(pageKey, out type))
             {
                 SimpleIoc.Default.GetInstance<Core.Interfaces.ILogManager>().Trace("No page is configured for " + pageKey);
                 return;
@@ -185,7 +187,8 @@ namespace SymeFen.Platform
         /// </summary>
         ViewModelBase PageViewModel(string pageKey)
         {
-            if (pageKey == null || !_Pages.TryGetValue(pageKey, out var type))
+            Type type;
+            if (pageKey == null || !_Pages.TryGetValue(pageKey, out type))
             {
                 return null;
             }

@@ -133,12 +133,14 @@ namespace SymeFen.Core.ViewModels
 
         public string GetResourceString(string key)
         {
-            return Resources.Strings.TryGetValue(key, out var value) ? value : GetCommonResourceString(key);
+            string value;
+            return Resources.Strings.TryGetValue(key, out value) ? value : GetCommonResourceString(key);
         }
 
         public string GetCommonResourceString(string key)
         {
-            return ResourceTable.Get(ResourceTable.COMMON).Strings.TryGetValue(key, out var value) ? value : key;
+            string value;
+            return ResourceTable.Get(ResourceTable.COMMON).Strings.TryGetValue(key, out value) ? value : key;
         }
 
         public string GetViewModelTitle()
@@ -153,7 +155,8 @@ namespace SymeFen.Core.ViewModels
 
         static ResourceMessage GetMessage(ResourceTable table, int id)
         {
-            if (!table.Messages.TryGetValue(id, out var message))
+            string[] message;
+            if (!table.Messages.TryGetValue(id, out message))
             {
                 message = ResourceTable.Get(ResourceTable.COMMON).Messages[0];
             }

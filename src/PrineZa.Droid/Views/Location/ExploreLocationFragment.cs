@@ -33,5 +33,15 @@ namespace PrineZa.Droid.Views.Location
 
             return view;
         }
+
+        // each visit: places cleared while the pages stand (a saved profile) are loaded again, with the report
+        public override void SetPage(int page)
+        {
+            if (ViewModel.ExploreLocationItems == null && _pager.ChildCount > 0)
+            {
+                ViewModel.UpdateExploreLocationViewTabIdCommand.Execute(ViewModel.ExploreLocationViewTabIdSelected);
+                ViewModel.UpdateNeighbourhoodTabIdCommand.Execute(ViewModel.NeighbourhoodTabIdSelected);
+            }
+        }
     }
 }

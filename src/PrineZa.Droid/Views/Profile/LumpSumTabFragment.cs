@@ -109,7 +109,7 @@ namespace PrineZa.Droid.Views.Profile
 
         private void WireEvents()
         {
-            _view.FindViewById<RBMaterialSpinner>(Resource.Id.OrigCountry).ItemSelected += (o, e) =>
+            _view.FindViewById<RBMaterialSpinner>(Resource.Id.OrigCountry).ItemSelected += async (o, e) =>
             {
                 if (e.Position == -1)
                     return;
@@ -118,7 +118,8 @@ namespace PrineZa.Droid.Views.Profile
                 var adapter = spinner.InnerAdapter as ArrayAdapter<Country>;
 
                 var item = adapter.GetItem(e.Position);
-                ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkOriginationAddress.Country = item;
+                await AddressesTabFragment.CountryChanged(this, Resource.Layout.spinner_textview, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkOriginationAddress, item,
+                    _view.FindViewById<Spinner>(Resource.Id.OrigState), _view.FindViewById<Spinner>(Resource.Id.OrigCity));
             };
 
             _view.FindViewById<Spinner>(Resource.Id.OrigState).ItemSelected += async (o, e) =>
@@ -149,7 +150,7 @@ namespace PrineZa.Droid.Views.Profile
                 ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkOriginationAddress.City = item;
             };
 
-            _view.FindViewById<RBMaterialSpinner>(Resource.Id.DestCountry).ItemSelected += (o, e) =>
+            _view.FindViewById<RBMaterialSpinner>(Resource.Id.DestCountry).ItemSelected += async (o, e) =>
             {
                 if (e.Position == -1)
                     return;
@@ -158,7 +159,8 @@ namespace PrineZa.Droid.Views.Profile
                 var adapter = spinner.InnerAdapter as ArrayAdapter<Country>;
 
                 var item = adapter.GetItem(e.Position);
-                ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkDestinationAddress.Country = item;
+                await AddressesTabFragment.CountryChanged(this, Resource.Layout.spinner_textview, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkDestinationAddress, item,
+                    _view.FindViewById<Spinner>(Resource.Id.DestState), _view.FindViewById<Spinner>(Resource.Id.DestCity));
             };
 
             _view.FindViewById<Spinner>(Resource.Id.DestState).ItemSelected += async (o, e) =>

@@ -44,7 +44,8 @@ namespace PrineZa.Droid.Views.ValdaZaner
             };
             TaskListControl.ItemClick += (sender, e) =>
             {
-                if (_adapter[e.Position] is Milestone milestone)
+                var milestone = _adapter[e.Position] as Milestone;
+                if (milestone != null)
                 {
                     ViewModel.MilestoneItemClickedCommand.Execute(milestone);
                     return;

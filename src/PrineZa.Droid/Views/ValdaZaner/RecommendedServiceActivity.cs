@@ -51,7 +51,8 @@ namespace PrineZa.Droid.Views.ValdaZaner
 
             public override View GetView(int position, View convertView, ViewGroup parent)
             {
-                if (_rows[position] is SupplierServiceCategory category)
+                var category = _rows[position] as SupplierServiceCategory;
+                if (category != null)
                 {
                     var header = _context.LayoutInflater.Inflate(Resource.Layout.ValdaZanerMyServicesRecommendedListHeader, null);
                     header.FindViewById<TextView>(Resource.Id.recommended_list_header_text).Text = category.Name;

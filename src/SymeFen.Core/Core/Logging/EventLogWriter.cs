@@ -35,7 +35,8 @@ namespace SymeFen.Core.Logging
         {
             lock (this)
             {
-                return _FileStore.TryReadBinaryFile(LOG_FILE, out var contents) ? contents : new byte[0];
+                byte[] contents;
+                return _FileStore.TryReadBinaryFile(LOG_FILE, out contents) ? contents : new byte[0];
             }
         }
 

@@ -28,7 +28,8 @@ namespace SymeFen.Core.Resources
                     _Tables = JsonConvert.DeserializeObject<Dictionary<string, ResourceTable>>(reader.ReadToEnd());
                 }
             }
-            return _Tables.TryGetValue(name, out var table) ? table : new ResourceTable();
+            ResourceTable table;
+            return _Tables.TryGetValue(name, out table) ? table : new ResourceTable();
         }
     }
 

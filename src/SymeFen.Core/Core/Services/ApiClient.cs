@@ -87,7 +87,8 @@ namespace SymeFen.Core.Services.Api
 
         Uri Resolve(string url)
         {
-            if (Uri.TryCreate(url, UriKind.Absolute, out var absolute) && (absolute.Scheme == Uri.UriSchemeHttp || absolute.Scheme == Uri.UriSchemeHttps))
+            Uri absolute;
+            if (Uri.TryCreate(url, UriKind.Absolute, out absolute) && (absolute.Scheme == Uri.UriSchemeHttp || absolute.Scheme == Uri.UriSchemeHttps))
             {
                 return absolute;
             }

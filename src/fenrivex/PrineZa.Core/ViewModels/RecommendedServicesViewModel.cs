@@ -209,6 +209,8 @@ namespace PrineZa.Core.ViewModels
                                 var valdaZaModels = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>();
 
                                 valdaZaModels.CurrentValdaZa.MyServices.Add(result.Result);
+                                item.IsInMyServices = true;
+                                RaisePropertyChanged(RecommendedServicesPropertyName);
 
 
                                 if (await ShowYesNo(5, new[] { item.Name }) == true)

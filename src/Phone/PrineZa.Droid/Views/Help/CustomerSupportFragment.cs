@@ -29,7 +29,8 @@ namespace PrineZa.Droid.Views.Help
 		{
 			// add checks here because this is called every time fragment visiblity changes
 			if (ViewModel.CategoryItems == null) {
-				ViewModel.LoadCategoriesCommand.Execute (null);
+				if (!ViewModel.IsLoading) // a second load could end inside this fragment's own creation, while it is being replaced
+					ViewModel.LoadCategoriesCommand.Execute (null);
 				return; // return because this method is called again once Items are updated in the viewmodel
 			}
 

@@ -170,7 +170,7 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
-            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress, item, this.MailingState, this.MailingCity);
+            await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress, item, this.MailingState, this.MailingCity);
         }
 
         private void DestinationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -198,7 +198,7 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
-            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress, item, this.DestinationState, this.DestinationCity);
+            await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress, item, this.DestinationState, this.DestinationCity);
         }
 
         private void OriginationZip_AfterTextChanged(object sender, AfterTextChangedEventArgs e) {
@@ -226,17 +226,17 @@ namespace PrineZa.Droid.Views.Profile {
             var adapter = (ArrayAdapter<Country>)(object)(send as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(args.Position);
 
-            await CountryChanged(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress, item, this.OriginationState, this.OriginationCity);
+            await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress, item, this.OriginationState, this.OriginationCity);
         }
 
         // a new country empties the address's state and city and lists the country's states
-        async Task CountryChanged(Address address, Country country, Spinner state, Spinner city) {
+        internal static async Task CountryChanged(RBFragment<CustomerProfileViewModel> tab, int row, Address address, Country country, Spinner state, Spinner city) {
             if (country.Equals(address.Country)) return;
             address.Country = country;
             address.Region = null;
             address.City = null;
-            state.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.SImpleTextRow, await ViewModel.GetRegionsForCountry(country.CountryId, false));
-            city.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, new City[0]);
+            state.Adapter = new ArrayAdapter<Region>(tab.Activity, row, await tab.ViewModel.GetRegionsForCountry(country.CountryId, false));
+            city.Adapter = new ArrayAdapter<City>(tab.Activity, row, new City[0]);
         }
 
         async Task SetupAddress(Address add, Spinner country, Spinner state, Spinner city, EditText street, EditText zip) {
