@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace PrineZa.Tests
@@ -19,6 +20,9 @@ namespace PrineZa.Tests
             SignIn();
             return Run("drawer", "tap menu_profile", "page viewPagerProfile 0", "page moveAndDatePager " + tab);
         }
+
+        // how many times the app has looked up the cities of region N
+        int CityLookups(int region) => File.ReadAllText(Phone.LogFile).Split($"Uri= api/geo/Regions/{region}/cities\n").Length - 1;
 
         string SaveAndSignInAgain()
         {
@@ -92,6 +96,10 @@ namespace PrineZa.Tests
             Assert.Contains("EditText \"annie.berg@example.com\"", contact);
             Assert.Contains("primary_phonenumbertype RBMaterialSpinner selected \"Office\"", contact);
             Assert.Contains("secondary_phone EditText \"512-555-0199\"", contact);
+            foreach (var log in Directory.GetFiles(Phone.DataDir, "*.txt", SearchOption.AllDirectories))
+            {
+                Assert.DoesNotMatch(@"Ssn\W+987654321", File.ReadAllText(log));
+            }
         }
 
         [Fact]
@@ -100,7 +108,9 @@ namespace PrineZa.Tests
             var lumpSum = MyProfile(2);
             Assert.Contains("OrigCity RBMaterialSpinner selected \"Chicago\"", lumpSum);
             Assert.Contains("CurrentSalaryEditText EditText \"98,000.00\"", lumpSum);
+            var texasLookups = CityLookups(1);
             Assert.Contains("selected none of [Austin, Houston, Round Rock]", Run("pick OrigState 2"));
+            Assert.Equal(texasLookups + 1, CityLookups(1));
             Assert.Contains("DestState RBMaterialSpinner selected none of [Bavaria, Berlin] hint \"State\"\nDestCity RBMaterialSpinner selected none of []", Run("pick DestCountry 1"));
             Run("pick OrigCity 1", "pick DestState 0", "pick DestCity 0", "type CurrentSalaryEditText 101500", "pick CurrentSalaryCurrencyDropDown 1",
                 "pick NewSalaryCurrencyDropDown 2", "pick NumDeps12to16DropDown 0", "pick NumDeps17to24DropDown 2", "type NewSalaryEditText 120000.50");
@@ -123,9 +133,10 @@ namespace PrineZa.Tests
         [Fact]
         public void AFailedSaveShowsTheError()
         {
-            MyProfile(1);
+            MyProfile(0);
             Api.Dispose();
-            Assert.Contains("Your profile could not be saved:", Run("type fragment_profile_tab_txt_primary_email anna@example.com", "menu menu_save_profile"));
+            Assert.DoesNotContain("app crashed", Run("page myProfilePager 2"));
+            Assert.Contains("Your profile could not be saved:", Run("button OK", "page myProfilePager 1", "type fragment_profile_tab_txt_primary_email anna@example.com", "menu menu_save_profile"));
         }
 
         #endregion
@@ -182,8 +193,9 @@ namespace PrineZa.Tests
         public void TheFaqPageIsShown()
         {
             SignIn();
-            Assert.Contains("webview WebView html \"<html><head><title>FAQ</title></head><body><h1>Frequently asked questions</h1>",
-                Run("drawer", "menu menu_nav_help", "page viewpager 1"));
+            var faq = Run("drawer", "menu menu_nav_help", "page viewpager 1");
+            Assert.Contains("webview WebView url about:blank html \"<html><head><title>FAQ</title></head><body><h1>Frequently asked questions</h1>", faq);
+            Assert.Contains("payment is made to account #1 within 10 business days", faq);
         }
 
         [Fact]
@@ -250,6 +262,9 @@ namespace PrineZa.Tests
             }
             Run("drawer", "tap menu_profile", "page viewPagerProfile 0", "page moveAndDatePager 1", "pick addressesDestCity 2", "menu menu_save_profile", "button OK");
             Assert.Contains("&City=Round+Rock&", Run("drawer", "menu menu_nav_explore"));
+            // a new state with no city picked keeps no city of the old state
+            Run("drawer", "tap menu_profile", "page viewPagerProfile 0", "page moveAndDatePager 1", "pick addressesDestState 0", "menu menu_save_profile", "button OK");
+            Assert.Contains("&StateCode=CA&City=&", Run("drawer", "menu menu_nav_explore"));
         }
 
         #endregion

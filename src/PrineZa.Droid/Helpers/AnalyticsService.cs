@@ -86,7 +86,7 @@ namespace SymeFen.Analytics
             metaData.Add("pageName", pageName);
             LogManager.Trace(@"Navigating to page " + pageName, EventLogEntryType.NavigateToPage, metaData);
             Microsoft.AppCenter.Analytics.Analytics.TrackEvent("NavigateToPage: " + pageName);
-            Insights.Track("NavigateToPage"+ pageName);
+            Insights.Track("NavigateToPage", metaData);
         }
 
         public void TrackException(string message, Exception e, Dictionary<string, string> metaData = null)
@@ -125,12 +125,12 @@ namespace SymeFen.Analytics
             }
             metaData.Add("id", id);
             System.Console.WriteLine("ID=" + id);
-            System.Console.WriteLine("PostData=" + postData);
+            System.Console.WriteLine("PostData length=" + postData?.Length);
             metaData.Add("uri", uri);
             metaData.Add("httpMethod", httpMethod);
             if (!String.IsNullOrEmpty(postData))
             {
-                metaData.Add("postData", postData);
+                metaData.Add("postDataLength", postData.Length.ToString());
             }
             LogManager.Trace(@"Api call start to " + uri, EventLogEntryType.ApiAccessStart, JsonConvert.SerializeObject(metaData));
 
@@ -147,13 +147,13 @@ namespace SymeFen.Analytics
             }
             metaData.Add("id", id);
             System.Console.WriteLine("Uri= " + uri);
-            System.Console.WriteLine("ResponseData= " + responseData);
+            System.Console.WriteLine("ResponseData length= " + responseData?.Length);
 
             metaData.Add("uri", uri);
             metaData.Add("httpMethod", httpMethod);
             if (!String.IsNullOrEmpty(responseData))
             {
-                metaData.Add("responseData", responseData);
+                metaData.Add("responseDataLength", responseData.Length.ToString());
             }
             LogManager.Trace(@"Api call end to " + uri, EventLogEntryType.ApiAccessEnd, JsonConvert.SerializeObject(metaData));
 

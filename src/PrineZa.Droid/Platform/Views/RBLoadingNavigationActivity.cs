@@ -24,6 +24,7 @@ namespace PrineZa.Droid.Platform.Views
         protected override void OnDestroy()
         {
             ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+            progressDialog?.Dismiss();
             base.OnDestroy();
         }
 

@@ -25,6 +25,8 @@ namespace PrineZa.Droid.Views.Profile
 {
     internal class LumpSumTabFragment : RBFragment<CustomerProfileViewModel>
     {
+        int _addressesSetUp;
+
         public LumpSumTabFragment() : base(Resource.Layout.tab_lump_sum_information)
         {
         }
@@ -50,6 +52,7 @@ namespace PrineZa.Droid.Views.Profile
 
             LumpSumInformation info = ViewModel.CustomerProfile.CurrentMove.LumpSumInformation;
             List<string> CurrencyOptions = ViewModel.Currencies;
+            _addressesSetUp = 0;
             
             SetupAddress(info.WorkOriginationAddress,
                             _view.FindViewById<Spinner>(Resource.Id.OrigCountry),
@@ -133,6 +136,7 @@ namespace PrineZa.Droid.Views.Profile
 
                 var item = adapter.GetItem(e.Position);
                 ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkOriginationAddress.Region = item;
+                ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkOriginationAddress.City = null;
 
                 var cities = await ViewModel.GetCitiesForRegion(item.RegionId, false);
                 _view.FindViewById<Spinner>(Resource.Id.OrigCity).Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.spinner_textview, cities);
@@ -173,6 +177,7 @@ namespace PrineZa.Droid.Views.Profile
 
                 var item = adapter.GetItem(e.Position);
                 ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkDestinationAddress.Region = item;
+                ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.WorkDestinationAddress.City = null;
 
                 var cities = await ViewModel.GetCitiesForRegion(item.RegionId, false);
                 _view.FindViewById<Spinner>(Resource.Id.DestCity).Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.spinner_textview, cities);
@@ -262,7 +267,7 @@ namespace PrineZa.Droid.Views.Profile
         {
             ViewModel.GetCountries(false).ContinueWith((list) =>
             {
-                var c = list.Result;
+                var c = list.Result ?? new List<Country>();
                 Activity.RunOnUiThread(() =>
                 {
                     country.Adapter = new ArrayAdapter<Country>(Activity, Resource.Layout.spinner_textview, c);
@@ -270,7 +275,7 @@ namespace PrineZa.Droid.Views.Profile
 
                     ViewModel.GetRegionsForCountry(add.CountryId, false).ContinueWith(ret =>
                     {
-                        var regions = ret.Result;
+                        var regions = ret.Result ?? new List<Region>();
                         Activity.RunOnUiThread(() =>
                         {
                             state.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.spinner_textview, regions);
@@ -278,13 +283,17 @@ namespace PrineZa.Droid.Views.Profile
 
                             ViewModel.GetCitiesForRegion(add.RegionId, false).ContinueWith(cret =>
                             {
-                                var ci = cret.Result;
+                                var ci = cret.Result ?? new List<City>();
                                 Activity.RunOnUiThread(() =>
                                 {
                                     city.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.spinner_textview, ci);
                                     city.SetSelection(ci.IndexOf(add.City) + 1); // +1 because first item in the list is hint. 0 index is hint
 
-                                    WireEvents();
+                                    // the handlers are wired once, when both the origin and the destination are set up
+                                    if (++_addressesSetUp == 2)
+                                    {
+                                        WireEvents();
+                                    }
                                 });
                             });
                         });

@@ -51,6 +51,7 @@ namespace PrineZa.Droid.Views.Profile {
                 this.pager.SetCurrentItem(this._lastPageSelected, false);
             }
 
+            this.pager.PageSelected -= Pager_PageSelected;
             this.pager.PageSelected += Pager_PageSelected;
         }
 

@@ -76,10 +76,13 @@ namespace PrineZa.Droid.Views.Profile
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            TryHideKeyboard();
-            SymeFen.App.Locator.GetViewModel<CustomerProfileViewModel>().SaveCustomerProfileClickedCommand.Execute(null);
+            if (item.ItemId == Resource.Id.menu_save_profile)
+            {
+                TryHideKeyboard();
+                SymeFen.App.Locator.GetViewModel<CustomerProfileViewModel>().SaveCustomerProfileClickedCommand.Execute(null);
+            }
 
-            return base.OnContextItemSelected(item);
+            return base.OnOptionsItemSelected(item);
         }
 
         internal void ShowMoveDetails(bool refresh = true, bool showAddresses = false)

@@ -25,7 +25,7 @@ namespace PrineZa.Droid.Views.ValdaZaner
                 {
                     yVals1.Add(new Entry((float)budgetItem.PlannedPriceValue, yVals1.Count));
                     xVals.Add(budgetItem.Name);
-                    colors.Add((int)Color.ParseColor(string.Format("#{0:X}", budgetItem.Color)));
+                    colors.Add((int)Color.ParseColor(string.Format("#{0:X6}", budgetItem.Color)));
                 }
             }
 

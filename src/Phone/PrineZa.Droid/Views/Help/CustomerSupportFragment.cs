@@ -68,10 +68,12 @@ namespace PrineZa.Droid.Views.Help
 
 		public override bool OnOptionsItemSelected ( IMenuItem item )
 		{
-			ViewModel.TicketComment = this.MessageControl.Text;
-			ViewModel.SubmitNewSupportTicketCommand.Execute (null);
+			if (item.ItemId == Resource.Id.menu_submit_ticket) {
+				ViewModel.TicketComment = this.MessageControl.Text;
+				ViewModel.SubmitNewSupportTicketCommand.Execute (null);
+			}
 
-			return base.OnContextItemSelected (item);
+			return base.OnOptionsItemSelected (item);
 		}
 
 		public override void HandleLoadedData ()

@@ -34,7 +34,7 @@ namespace PrineZa.Droid.Views.Help
 
 			webview.SetLayerType (LayerType.Hardware, null);
 
-			webview.LoadData (ViewModel.FAQHtml, "text/html", "UTF-8");
+			webview.LoadDataWithBaseURL (null, ViewModel.FAQHtml, "text/html", "UTF-8", null);
 		}
 	}
 }

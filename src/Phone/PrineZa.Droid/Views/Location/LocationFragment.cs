@@ -102,11 +102,24 @@ namespace PrineZa.Droid.Views.Location
 			return view;
 		}
 
+		public override void OnResume ()
+		{
+			base.OnResume ();
+			_view.FindViewById<MapView> (Resource.Id.mapview).OnResume ();
+		}
+
+		public override void OnPause ()
+		{
+			base.OnPause ();
+			_view.FindViewById<MapView> (Resource.Id.mapview).OnPause ();
+		}
+
 		public override void OnDestroy ()
 		{
 			base.OnDestroy ();
 
 			GMap.MarkerClick -= GMap_MarkerClick;
+			_view.FindViewById<MapView> (Resource.Id.mapview).OnDestroy ();
 
 		}
 

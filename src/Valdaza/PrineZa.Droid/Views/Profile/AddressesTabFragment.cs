@@ -306,6 +306,7 @@ namespace PrineZa.Droid.Views.Profile {
             this.DestinationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);
 
             this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Region = region;
+            this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.City = null;
         }
 
         async void OrigState_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
@@ -321,6 +322,7 @@ namespace PrineZa.Droid.Views.Profile {
             this.OriginationCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);
 
             this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Region = region;
+            this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = null;
         }
 
         async void MailingState_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
@@ -336,6 +338,7 @@ namespace PrineZa.Droid.Views.Profile {
             this.MailingCity.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.SImpleTextRow, cities);
 
             this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Region = region;
+            this.ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.City = null;
         }
     }
 }

@@ -12,6 +12,7 @@ using Android.Widget;
 using Android.OS;
 using Android.Support.Design.Widget;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.Support.V7.Widget;
 using SymeFen.Core;
 using Microsoft.AppCenter;
@@ -45,25 +46,29 @@ namespace PrineZa.Droid.Views
 
             AppCenter.Start("<appcenter-app-secret>", typeof(Analytics), typeof(Crashes));
 
-            if (Crashes.HasCrashedInLastSessionAsync().Result)
+            // the last session's crash report is read off the UI thread, which must not wait for it
+            Task.Run(async () =>
             {
-                var crashReport = Crashes.GetLastSessionCrashReportAsync().Result;
-
-                if (crashReport.Exception == null)
+                if (await Crashes.HasCrashedInLastSessionAsync())
                 {
-                    Analytics.TrackEvent("AppCrashedInLastLaunch: Crash Report Exception is Null", null);
-                }
-                else
-                {
-                    Crashes.TrackError(crashReport.Exception);
+                    var crashReport = await Crashes.GetLastSessionCrashReportAsync();
 
-                    Dictionary<string, string> crashProperties = new Dictionary<string, string>();
-                    crashProperties.Add("CrashId", crashReport.Id);
-                    crashProperties.Add("StackTrace", crashReport.Exception.StackTrace);
+                    if (crashReport.Exception == null)
+                    {
+                        Analytics.TrackEvent("AppCrashedInLastLaunch: Crash Report Exception is Null", null);
+                    }
+                    else
+                    {
+                        Crashes.TrackError(crashReport.Exception);
 
-                    Analytics.TrackEvent($"AppCrashedInLastLaunch: {crashReport.Exception.Message}", crashProperties);
+                        Dictionary<string, string> crashProperties = new Dictionary<string, string>();
+                        crashProperties.Add("CrashId", crashReport.Id);
+                        crashProperties.Add("StackTrace", crashReport.Exception.StackTrace);
+
+                        Analytics.TrackEvent($"AppCrashedInLastLaunch: {crashReport.Exception.Message}", crashProperties);
+                    }
                 }
-            }
+            });
 
             SetContentView(Resource.Layout.nav_layout);
 

@@ -76,13 +76,13 @@ namespace PrineZa.Droid.Views.ValdaZaner.Controls
                 }
                 else
                 {
-                    view.FindViewById<TextView>(Resource.Id.ContactTextView).Visibility = ViewStates.Visible;
+                    view.FindViewById<TextView>(Resource.Id.ContactTextView).Visibility = string.IsNullOrEmpty(myService.SupplierName) ? ViewStates.Invisible : ViewStates.Visible;
                     view.FindViewById<RatingBar>(Resource.Id.ratingBar).Visibility = ViewStates.Gone;
                 }
             }
             else
             {
-                view.FindViewById<TextView>(Resource.Id.ContactTextView).Visibility = ViewStates.Visible;
+                view.FindViewById<TextView>(Resource.Id.ContactTextView).Visibility = string.IsNullOrEmpty(myService.SupplierName) ? ViewStates.Invisible : ViewStates.Visible;
                 view.FindViewById<RatingBar>(Resource.Id.ratingBar).Visibility = ViewStates.Gone;
             }
             if (myService.Budget != null)

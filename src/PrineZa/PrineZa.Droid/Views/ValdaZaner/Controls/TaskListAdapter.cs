@@ -57,22 +57,26 @@ namespace PrineZa.Droid.Views.ValdaZaner.Controls
                     int index = (int)((ImageView)o).GetTag(Resource.Id.moreArrow);
                     SymeFen.App.Locator.GetViewModel<MyValdaZanerViewModel>().TaskItemSelectedCommand.Execute(this[index]);
                 };
+                view.FindViewById<CheckBox>(Resource.Id.checkboxTask).CheckedChange += ((object o, CompoundButton.CheckedChangeEventArgs e) =>
+                {
+                    // no tag while the row is being bound to its task
+                    var index = ((CheckBox)o).GetTag(Resource.Id.checkboxTask);
+                    if(index != null && OnTaskCheckboxSelected!=null)
+                        OnTaskCheckboxSelected(this[(int)index],e.IsChecked);
+                });
             }
 
             var task = _tasks.ToList()[position];
             view.FindViewById<TextView>(Resource.Id.labelTaskDescription).Text = task.Name;
             view.FindViewById<TextView>(Resource.Id.labelTaskDueDate).Text = string.Format("Due {0}",task.DueDate.ToString("dd MMM yyyy"));
+            view.FindViewById<CheckBox>(Resource.Id.checkboxTask).SetTag(Resource.Id.checkboxTask, null);
             view.FindViewById<CheckBox>(Resource.Id.checkboxTask).Checked = task.IsCompleted;
             view.FindViewById<CheckBox>(Resource.Id.checkboxTask).Clickable = false;
             if(task.HasReminder)
                 view.FindViewById<ImageView>(Resource.Id.imageViewReminder).Visibility = ViewStates.Visible;
             else
                 view.FindViewById<ImageView>(Resource.Id.imageViewReminder).Visibility = ViewStates.Invisible;
-            view.FindViewById<CheckBox>(Resource.Id.checkboxTask).CheckedChange += ((object o, CompoundButton.CheckedChangeEventArgs e) =>
-            {
-                if(OnTaskCheckboxSelected!=null)
-                    OnTaskCheckboxSelected(task,e.IsChecked);
-            });
+            view.FindViewById<CheckBox>(Resource.Id.checkboxTask).SetTag(Resource.Id.checkboxTask, position);
 
             view.FindViewById<ImageView>(Resource.Id.moreArrow).SetTag(Resource.Id.moreArrow, position);
 

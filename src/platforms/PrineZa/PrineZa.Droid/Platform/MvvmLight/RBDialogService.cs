@@ -25,7 +25,7 @@ namespace PrineZa.Droid.Platform.MvvmLight
 				var dialog = new AlertDialog.Builder(activity);
 				dialog.SetTitle(title);
 				dialog.SetCancelable(false);
-				dialog.SetPositiveButton("OK", (a,b) => 
+				dialog.SetPositiveButton(buttonText, (a,b) => 
 				{
 					if (afterHideCallback != null)
 						afterHideCallback();
@@ -86,7 +86,7 @@ namespace PrineZa.Droid.Platform.MvvmLight
                 dialog.Create().Show();
                 return task.Task;
             }
-            return Task.FromResult<bool>(true);
+            return Task.FromResult<bool>(false);
         }
 
         public Task ShowMessageBox(string message, string title)

@@ -109,8 +109,8 @@ namespace PrineZa.Droid.Platform.Views
 								progressDialog.Dismiss();
 							}
 							catch (Exception) { }
-							progressDialog = null;
 						}
+						progressDialog = null;
 						HandleLoadedData();
 					}
 					break;
