@@ -14,9 +14,8 @@ static partial class Api
         rt.Get("/maps/api/place/nearbysearch/json", r =>
         {
             if (string.IsNullOrWhiteSpace(r.Q("key"))) return Denied();
-            // "lat,lng"; a comma-decimal culture sends "30,2672,-97,7431"
+            // "lat,lng"
             var p = r.Q("location").Split(',');
-            if (p.Length == 4) p = [p[0] + "." + p[1], p[2] + "." + p[3]];
             if (p.Length != 2 || !double.TryParse(p[0], J.Inv, out var lat) || !double.TryParse(p[1], J.Inv, out var lng)
                 || !double.TryParse(r.Q("radius"), J.Inv, out var radius))
                 return Status("INVALID_REQUEST");

@@ -24,9 +24,8 @@ static partial class Api
 
         rt.Put("/api/ValdaZa/PersonalBudget", r =>
         {
-            // a bare number; a comma-decimal culture sends "1500,5"
+            // a bare number, as JSON writes it
             var t = r.Body.Trim().Trim('"');
-            if (!t.Contains('.') && t.Count(ch => ch == ',') == 1) t = t.Replace(',', '.');
             if (!decimal.TryParse(t, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, J.Inv, out var v)) throw J.Bad("The personal budget must be a number.");
             if (v < 0 || v > 1000000) throw J.Bad("The personal budget must be between 0 and 1,000,000.");
             r.U["Move"]["PersonalBudgetAmount"] = v;

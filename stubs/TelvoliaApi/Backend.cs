@@ -27,7 +27,7 @@ public sealed class Backend : IDisposable
         var app = builder.Build();
         var store = new Store(Path.Combine(AppContext.BaseDirectory, "seed.json"));
 
-        // the client sends "api/MyServices//" and "api/MyServices/5//SuppliersForAssign": one slash each, none at the end
+        // the client sends "api/MyServices//": one slash each, none at the end
         app.Use((c, next) =>
         {
             var p = Regex.Replace(c.Request.Path.Value ?? "/", "/{2,}", "/");

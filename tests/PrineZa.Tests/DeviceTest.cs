@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using AndroidDevice;
 using TelvoliaApi;
 using Xunit;
@@ -28,6 +29,20 @@ namespace PrineZa.Tests
                 screen = Phone.Run(command);
             }
             return screen;
+        }
+
+        // runs the commands on a phone whose numbers have a decimal comma
+        protected string RunInGerman(params string[] commands)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                return Run(commands);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+            }
         }
 
         protected string SignIn(string user = "anna.berg", string password = "Welcome1!")

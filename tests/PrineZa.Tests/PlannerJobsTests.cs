@@ -139,6 +139,9 @@ namespace PrineZa.Tests
             Assert.Contains($"move_planer_move_budget_personal_budget TextView \"{Money(3000)}\"", screen);
             Assert.Contains($"move_planer_move_budget_total_amount TextView \"{Money(18000)}\"", screen);
             Assert.Contains($"Remainder: {Money(9300)}", screen);
+
+            screen = RunInGerman("tap move_planer_move_budget_change_personal_budget", "type personal_budget_amount 3000,50", "menu task_detail_save");
+            Assert.Contains("move_planer_move_budget_personal_budget TextView \"3.000,50 €\"", screen);
         }
 
         [Fact]

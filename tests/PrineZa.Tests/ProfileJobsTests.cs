@@ -247,6 +247,7 @@ namespace PrineZa.Tests
             Assert.StartsWith("== MainActivity: Move Planner", Run("back"));
             Run("drawer", "tap nav_users_profile_menu_logout_btn");
             Assert.Contains("markers: \"Congress Avenue Kitchen\"", SignIn() + Run("drawer", "menu menu_nav_explore"));
+            Assert.Contains("markers: \"Hill Country Hospital\", \"Riverside Medical Center\"", RunInGerman("page viewpager 3"));
         }
 
         [Fact]

@@ -57,6 +57,16 @@ namespace PrineZa.Tests
             Assert.NotEqual(first, refreshed.Result.AccessToken);
             Assert.Equal(refreshed.Result.AccessToken, settings.AccessToken);
             Assert.NotNull((await Get<ValdaZaService>().GetValdaZa()).Result);
+
+            // a refresh that is refused keeps the unexpired token, and a later request refreshes again
+            var valid = settings.RefreshToken;
+            settings.RefreshToken = "revoked";
+            settings.TokenGenerated = DateTimeOffset.Now.AddMinutes(-1);
+            Assert.NotNull((await Get<ValdaZaService>().GetValdaZa()).Result);
+            settings.RefreshToken = valid;
+            var kept = settings.AccessToken;
+            Assert.NotNull((await Get<ValdaZaService>().GetValdaZa()).Result);
+            Assert.NotEqual(kept, settings.AccessToken);
         }
 
         [Fact]

@@ -82,7 +82,7 @@ namespace PrineZa.Core.Models
             return p.ArePublicPropertiesEqueal(this);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return BankingDetailsId.GetHashCode(); }
 
         [JsonIgnore]
         public bool IsNew { get { return BankingDetailsId < 0; } }

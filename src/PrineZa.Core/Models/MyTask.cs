@@ -37,7 +37,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MyTaskId.GetHashCode();
         }
 
         public override string ToString()

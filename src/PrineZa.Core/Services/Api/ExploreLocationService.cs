@@ -46,7 +46,7 @@ namespace PrineZa.Core.Services.Api
             if(resultReverse.Error != null) return new EntityResultsArgs<ExploreLocationItem>(resultReverse.Error);
             if (resultReverse.Result == null) return new EntityResultsArgs<ExploreLocationItem>(new List<ExploreLocationItem>());
 
-            var uri = string.Format(URL_FORMAT, resultReverse.Result.Latitude, resultReverse.Result.Longitude, RADIUS, searchType, GoogleApiKey);
+            var uri = string.Format(System.Globalization.CultureInfo.InvariantCulture, URL_FORMAT, resultReverse.Result.Latitude, resultReverse.Result.Longitude, RADIUS, searchType, GoogleApiKey);
 
             var id = TrackAnalyticsApiStart(uri);
 
@@ -93,13 +93,13 @@ namespace PrineZa.Core.Services.Api
         public async Task<EntityResultArgs<Coordinate>> ReverseGeocodeAddress(Address address)
         {
             var fullAddress = string.Format("{0} {1}, {2} {3} {4}", address.StreetAddress, address.CityName, address.RegionName, address.CountryName, address.PostalCode);
-            var uri = string.Format(URL_REVERSE_GEOCODE, fullAddress);
+            var uri = string.Format(URL_REVERSE_GEOCODE, System.Uri.EscapeDataString(fullAddress));
             var result = await InernalReverseGeocode(uri);
 
             if (result.Result == null)
             {
                 fullAddress = string.Format("{0} {1}, {2} {3}", address.CityName, address.RegionName, address.CountryName, address.PostalCode);
-                uri = string.Format(URL_REVERSE_GEOCODE, fullAddress);
+                uri = string.Format(URL_REVERSE_GEOCODE, System.Uri.EscapeDataString(fullAddress));
                 return await InernalReverseGeocode(uri);
             }
 
@@ -193,7 +193,7 @@ namespace PrineZa.Core.Services.Api
                     item.HoursText = item.HoursText.Remove(0, 1);
                 }
 
-                if (jResult["opening_hours"] != null)
+                if (jResult["opening_hours"] != null && jResult["opening_hours"]["open_now"] != null)
                     item.OpenNow = jResult["opening_hours"]["open_now"].Value<bool>();
 
                 if (jResult["website"] != null) item.Website = jResult["website"].Value<string>();

@@ -17,7 +17,7 @@ namespace PrineZa.Core.Services.Api
         private const string BASE_URL_FORMAT = "api/MyServices/{0}/";
 
         private const string URL_MY_SERVICE_BUDGET = "Budget";
-        private const string URL_SUPPLIERS_FOR_ASSIGNED = "{0}/SuppliersForAssign";
+        private const string URL_SUPPLIERS_FOR_ASSIGNED = "{0}SuppliersForAssign";
 
         private const string URL_UNASSIGN_SUPPLIER = "{0}Unassign";
         private const string URL_ASSIGN_SUPPLIER = "{0}Assign";

@@ -48,7 +48,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return AdditionalMoveBudgetId.GetHashCode();
         }
 
         [JsonIgnore]

@@ -121,6 +121,6 @@ namespace SymeFen.Core.FileStore
             }
         }
 
-        public Task WriteFileAsync(string path, string contents) => WriteFileAsync(path, s => { using (var w = new StreamWriter(s)) return w.WriteAsync(contents); });
+        public Task WriteFileAsync(string path, string contents) => WriteFileAsync(path, async s => { using (var w = new StreamWriter(s)) await w.WriteAsync(contents); });
     }
 }

@@ -28,7 +28,7 @@ namespace PrineZa.Core.Services.Api
 
         public void AddCustomHeader(KeyValuePair<string, string> header)
         {
-            if (!this.CustomHeaders.Contains(header))
+            if (!this.CustomHeaders.Any((i) => i.Key == header.Key))
             {
                 this.CustomHeaders.Add(header);
             }
@@ -86,18 +86,25 @@ namespace PrineZa.Core.Services.Api
                         if (this.Settings.TokenGenerated.AddSeconds(this.Settings.TokenExpiresIn) > DateTimeOffset.Now)
                         {
                             this.Settings.IsRefreshingAccessCode = true;
+                            try
+                            {
+                                SimpleIoc.Default.GetInstance<ILogManager>().Trace("Refreshing token");
 
-                            SimpleIoc.Default.GetInstance<ILogManager>().Trace("Refreshing token");
+                                var result = await SimpleIoc.Default.GetInstance<LoginService>().RefreshToken();
 
-                            var result = await SimpleIoc.Default.GetInstance<LoginService>().RefreshToken();
-
-                            //update the details
-                            this.Settings.TokenExpiresIn = result.Result.ExpiresIn;
-                            this.Settings.TokenGenerated = result.Result.TokenGenerated;
-                            this.Settings.AccessToken = result.Result.AccessToken;
-                            this.Settings.RefreshToken = result.Result.RefreshToken;
-
-                            this.Settings.IsRefreshingAccessCode = false;
+                                //update the details; a failed refresh keeps the token, which has not expired yet
+                                if (result.Result != null)
+                                {
+                                    this.Settings.TokenExpiresIn = result.Result.ExpiresIn;
+                                    this.Settings.TokenGenerated = result.Result.TokenGenerated;
+                                    this.Settings.AccessToken = result.Result.AccessToken;
+                                    this.Settings.RefreshToken = result.Result.RefreshToken;
+                                }
+                            }
+                            finally
+                            {
+                                this.Settings.IsRefreshingAccessCode = false;
+                            }
                         }
                     }
                 }

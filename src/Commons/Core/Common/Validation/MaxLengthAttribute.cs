@@ -15,7 +15,7 @@ namespace SymeFen.Core
         public override bool IsValid(object obj)
         {
             if (obj == null)
-                return false;
+                return true;
 
             Type objType = obj.GetType();
             if (objType == typeof(string))

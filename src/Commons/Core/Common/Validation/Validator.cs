@@ -102,7 +102,7 @@ namespace SymeFen.Core
                 {                   
                         if (!att.IsValid(propVal))
                         {                            
-                            string desc = type.GetAttribute<Display, string>(prop.Name, d => d.Name);
+                            string desc = type.GetAttribute<Display, string>(prop.Name, d => d.Name) ?? prop.Name;
                             return new ValidationResult()
                             {
                                 ErrorMessage = string.IsNullOrEmpty(att.ErrorMessage) ? att.GetDefaultErrorMessage(desc) : att.ErrorMessage,

@@ -50,7 +50,7 @@ namespace PrineZa.Core.Services.Api
         {
             string url = string.Format(BASE_URL_FORMAT, URL_PERSONAL_BUDGET);
             var id = TrackAnalyticsApiStart(url, "PUT");
-            var body = personalBudget.ToString();
+            var body = personalBudget.ToString(System.Globalization.CultureInfo.InvariantCulture);
             var result = await ApiClient.Put(url, body);
             try
             {

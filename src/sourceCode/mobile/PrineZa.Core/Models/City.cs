@@ -23,7 +23,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return CityId.GetHashCode();
         }
 
         public bool Equals(City other)

@@ -23,7 +23,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return CountryId.GetHashCode();
         }
 
         public bool Equals(Country other)

@@ -32,7 +32,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MilestoneId.GetHashCode();
         }
 
         public override string ToString()

@@ -90,6 +90,6 @@ namespace PrineZa.Core.Models
             return p.ArePublicPropertiesEqueal(this);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return MyServiceId.GetHashCode(); }
     }
 }

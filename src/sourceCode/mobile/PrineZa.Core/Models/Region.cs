@@ -23,7 +23,7 @@ namespace PrineZa.Core.Models
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return RegionId.GetHashCode();
         }
 
         public bool Equals(Region other)
