@@ -168,7 +168,9 @@ namespace PrineZa.Tests
         public void AServicesFirstDescriptionNoteAndCostAreSaved()
         {
             var screen = Run("page move_planner_pager 0", "row my_services_service_list 1", "type my_service_details_description Two bedrooms",
-                "type my_service_details_notes Need parking", "type my_service_details_planned_cost 2600", "menu task_detail_save", "back");
+                "type my_service_details_notes Need parking", "type my_service_details_planned_cost 2000000", "menu task_detail_save");
+            Assert.Contains("Planned Cost amount must be between 0 and 1,000,000.", screen);
+            screen = Run("button OK", "type my_service_details_planned_cost 2600", "menu task_detail_save", "back");
             Assert.Contains($"[1] Temporary Housing | Choose Supplier | Planned | {Money(2600)}", screen);
 
             SignInAgain();

@@ -51,6 +51,17 @@ namespace PrineZa.Tests
         }
 
         [Fact]
+        public void CompletedAndIncompleteTasksStandUnderTheirMilestonesAsAllTasksDo()
+        {
+            var planner = Planner();
+            planner.UserTasks.Tasks.Add(new MyTask { MyTaskId = 5, Name = "Pack kitchen", DueDate = Today.AddDays(20) });
+
+            // the completed task before the earliest milestone stands under it, the incomplete one due on "Moving" under that
+            Assert.Equal(new[] { 1 }, Ids(planner.GetCompletedTaskMilestoneItems().Values.First()));
+            Assert.Equal(new[] { 5 }, Ids(planner.GetIncompletedTaskMilestoneItems().Values.ElementAt(1)));
+        }
+
+        [Fact]
         public void TheToOptionsStartWithABlankThenTheMilestonesAfterTheFromOne()
         {
             var planner = Planner();

@@ -177,7 +177,10 @@ namespace PrineZa.Core.ViewModels
                         ShowDialogError(3, result.Error as ApiException);
                         return;
                     }
-                    NeighbourhoodDetails = result.Result;
+                    if (tab == NeighbourhoodTabIdSelected)
+                    {
+                        NeighbourhoodDetails = result.Result;
+                    }
                 }));
             }
         }

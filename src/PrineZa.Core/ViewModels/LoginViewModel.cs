@@ -137,7 +137,7 @@ namespace PrineZa.Core.ViewModels
                 if (login.Error != null)
                 {
                     var ex = login.Error as ApiException;
-                    if (ex.ApiError.ExceptionType == AccountStatus.PasswordExpired.ToString())
+                    if (ex?.ApiError.ExceptionType == AccountStatus.PasswordExpired.ToString())
                     {
                         var passwordExpired = SimpleIoc.Default.GetInstance<PasswordExpiredViewModel>();
                         passwordExpired.Username = Username.Trim();

@@ -123,11 +123,13 @@ namespace PrineZa.Core.ViewModels
 
                                 var customerProfile = SimpleIoc.Default.GetInstance<CustomerProfileService>().LastCustomerProfile;
 
+                                var savedMoveDate = customerProfile.CurrentMove.MoveDate;
                                 customerProfile.CurrentMove.MoveDate = MilestoneItem.Date.Date;
                                 var saveMoveDateResult = await SimpleIoc.Default.GetInstance<CustomerProfileService>().UpdateCustomerProfile(customerProfile);
 
                                 if (saveMoveDateResult.Error != null)
 								{
+									customerProfile.CurrentMove.MoveDate = savedMoveDate;
 									var tmpError = GetErrorMessage(4);
 									await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)saveMoveDateResult.Error).ApiError.Message), tmpError.Title, "OK", null);
 									return;

@@ -70,6 +70,7 @@ namespace PrineZa.Core.ViewModels {
             set {
                 _SuppliersViewVisible = !value;
                 Set<bool>(() => DetailsViewVisible, ref _DetailsViewVisible, value);
+                RaisePropertyChanged(SuppliersViewVisiblePropertyName);
             }
         }
 
@@ -82,6 +83,7 @@ namespace PrineZa.Core.ViewModels {
             set {
                 _DetailsViewVisible = !value;
                 Set<bool>(() => SuppliersViewVisible, ref _SuppliersViewVisible, value);
+                RaisePropertyChanged(DetailsViewVisiblePropertyName);
                 LoadAssignedSuppliersForService.Execute(null);
             }
         }
@@ -172,6 +174,10 @@ namespace PrineZa.Core.ViewModels {
                         ValidationResult Result = Validator.Default.Validate<MyService>(_MyServiceItem);
                         if (Result.IsValid) {
                             Result = Validator.Default.Validate<MyServiceBudget>(_MyServiceItem.Budget);
+                            if (!Result.IsValid) {
+                                ShowDialogError((int)ErrorCode.MyServiceItem_Validation, Result.ErrorMessage);
+                                return;
+                            }
 
                             IsLoading = true;
                             LoadingText = GetResourceString("lblSaving");

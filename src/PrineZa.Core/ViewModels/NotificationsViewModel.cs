@@ -117,6 +117,9 @@ namespace PrineZa.Core.ViewModels
                             }
                             else
                             {
+                                NotificationItems.Remove(item);
+                                AppSettings.NotificationsCount = NotificationItems.Count;
+                                RaisePropertyChanged(NotificationItemsPropertyName);
                                 NavigationService.NavigateTo("MyValdaZanerView", true);
                             }
 

@@ -450,8 +450,8 @@ namespace PrineZa.Core.ViewModels
 
                 if (!string.IsNullOrEmpty(this._searchText))
                 {
-                    ret = ret.SelectMany(i => i.Tags, (i, tag) => new { i, tag })
-                            .Where(a => a.tag.Name.ToLower().Equals(this._searchText.ToLower()) ||
+                    ret = ret.SelectMany(i => i.Tags.DefaultIfEmpty(), (i, tag) => new { i, tag })
+                            .Where(a => (a.tag != null && a.tag.Name.ToLower().Equals(this._searchText.ToLower())) ||
                                         a.i.Name.ToLower().Contains(this._searchText.ToLower()) ||
                                         a.i.Description.ToLower().Contains(this._searchText.ToLower()))
                             .Select(a => a.i);

@@ -608,12 +608,12 @@ namespace PrineZa.Core.ViewModels
 
                 if (i == 0)
                 {
-                    tasksForMilestones.Add(milestone, GetCompleteTaskItems().Where(t => t.DueDate > UserTasks.Milestones[i].Date).ToList());
+                    tasksForMilestones.Add(milestone, GetCompleteTaskItems().Where(t => t.DueDate >= UserTasks.Milestones[i].Date || i == UserTasks.Milestones.Count - 1).ToList());
                 }
                 else
                 {
                     tasksForMilestones.Add(milestone, GetCompleteTaskItems().Where(t =>
-                       t.DueDate > UserTasks.Milestones[i].Date && t.DueDate < UserTasks.Milestones[i - 1].Date).ToList());
+                       (t.DueDate >= UserTasks.Milestones[i].Date || i == UserTasks.Milestones.Count - 1) && t.DueDate < UserTasks.Milestones[i - 1].Date).ToList());
                 }
             }
 
@@ -635,12 +635,12 @@ namespace PrineZa.Core.ViewModels
 
                 if (i == 0)
                 {
-                    tasksForMilestones.Add(milestone, GetIncompleteTaskItems().Where(t => t.DueDate > UserTasks.Milestones[i].Date).ToList());
+                    tasksForMilestones.Add(milestone, GetIncompleteTaskItems().Where(t => t.DueDate >= UserTasks.Milestones[i].Date || i == UserTasks.Milestones.Count - 1).ToList());
                 }
                 else
                 {
                     tasksForMilestones.Add(milestone, GetIncompleteTaskItems().Where(t =>
-                       t.DueDate > UserTasks.Milestones[i].Date && t.DueDate < UserTasks.Milestones[i - 1].Date).ToList());
+                       (t.DueDate >= UserTasks.Milestones[i].Date || i == UserTasks.Milestones.Count - 1) && t.DueDate < UserTasks.Milestones[i - 1].Date).ToList());
                 }
             }
 

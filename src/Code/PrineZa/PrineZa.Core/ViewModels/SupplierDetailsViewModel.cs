@@ -107,8 +107,10 @@ namespace PrineZa.Core.ViewModels
                         Supplier = result.Result;
 
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        this.ShowDialogError(1, ex as ApiException);
+                        this.NavigationService.GoBack();
                     }
                     finally
                     {
