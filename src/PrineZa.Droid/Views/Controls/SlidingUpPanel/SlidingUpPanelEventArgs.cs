@@ -8,8 +8,10 @@ namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
 	/// <summary>
 	/// Provides data for the sliding up panel event.
 	/// </summary>
-	public partial class SlidingUpPanelEventArgs : EventArgs
+	public class SlidingUpPanelEventArgs : EventArgs
 	{
+		public SlidingUpPanelEventArgs() { }
+
 		/// <summary>
 		/// Creates an instance of the <see cref="SlidingUpPanelEventArgs"/>.
 		/// </summary>
@@ -23,6 +25,11 @@ namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
 		/// Gets the sliding state.
 		/// </summary>
 		public SlideState State { get; private set; }
+
+		/// <summary>
+		/// View object for the sliding up panel
+		/// </summary>
+		public View Panel { get; set; }
 	}
 
 	/// <summary>

@@ -5,7 +5,7 @@ namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
     /// <summary>
     /// Provides the data for the SlidingUpPanel.PanelSlide event.
     /// </summary>
-    public partial class SlidingUpPanelSlideEventArgs
+    public class SlidingUpPanelSlideEventArgs : SlidingUpPanelEventArgs
     {
         /// <summary>
         /// Creates an instance of the <see cref="SlidingUpPanelSlideEventArgs"/> 

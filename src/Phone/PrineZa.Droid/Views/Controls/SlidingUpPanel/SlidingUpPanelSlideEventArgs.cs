@@ -1,6 +1,0 @@
-namespace PrineZa.Droid.Views.Controls.SlidingUpPanel
-{
-    public partial class SlidingUpPanelSlideEventArgs : SlidingUpPanelEventArgs
-	{
-	}
-}
