@@ -58,7 +58,7 @@ namespace PrineZa.Core.ViewModels
         {
             get
             {
-                return MilestoneItem.MilestoneId != -2;
+                return MilestoneItem.MilestoneId != Milestone.TODAY_MILESTONE_ID;
             }
         }
 
@@ -67,8 +67,8 @@ namespace PrineZa.Core.ViewModels
             
             get
             {
-                return MilestoneItem.MilestoneId != -1 && 
-                    MilestoneItem.MilestoneId != -3;
+                return MilestoneItem.MilestoneId != Milestone.MOVING_MILESTONE_ID && 
+                    MilestoneItem.MilestoneId != Milestone.NEW_MILESTONE_ID;
             }
         }
 
@@ -76,7 +76,7 @@ namespace PrineZa.Core.ViewModels
         {
             get
             {
-                return MilestoneItem.MilestoneId == -3 ||
+                return MilestoneItem.MilestoneId == Milestone.NEW_MILESTONE_ID ||
                     MilestoneItem.MilestoneId >= 0;
             }
         }
@@ -93,7 +93,7 @@ namespace PrineZa.Core.ViewModels
                     ?? (_SaveMilestoneItemCommand = new RelayCommand(
                     async () =>
                     {
-                        if (MilestoneItem.MilestoneId == -2)
+                        if (MilestoneItem.MilestoneId == Milestone.TODAY_MILESTONE_ID)
                         {
                             return;
                         }
@@ -117,7 +117,7 @@ namespace PrineZa.Core.ViewModels
 
                         try
                         {
-                            if(MilestoneItem.MilestoneId == -1)
+                            if(MilestoneItem.MilestoneId == Milestone.MOVING_MILESTONE_ID)
                             {
                                 LoadingText = GetResourceString("lblSavingMoveDate");
 

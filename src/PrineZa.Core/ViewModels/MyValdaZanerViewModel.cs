@@ -384,7 +384,7 @@ namespace PrineZa.Core.ViewModels
                         Analytics.Checkpoint("AddNewTaskCommand");
                         SimpleIoc.Default.GetInstance<TaskItemDetailViewModel>().TaskItem = new MyTask
                         {
-                            MyTaskId = -3,
+                            MyTaskId = MyTask.NEW_TASK_ID,
                             MoveId = CustomerProfile.CurrentMove.MoveId,
                             Name = string.Empty,
                             DueDate = DateTime.Now.Date,
@@ -537,7 +537,7 @@ namespace PrineZa.Core.ViewModels
                         Analytics.Checkpoint("AddNewMilestoneCommand");
                         SimpleIoc.Default.GetInstance<MilestoneItemDetailViewModel>().MilestoneItem = new Milestone
                         {
-                            MilestoneId = -3,
+                            MilestoneId = Milestone.NEW_MILESTONE_ID,
                             MoveId = CustomerProfile.CurrentMove.MoveId,
                             Name = string.Empty,
                             Date = DateTime.Now.Date,
@@ -555,7 +555,7 @@ namespace PrineZa.Core.ViewModels
                 return _MilestoneItemClickedCommand ?? (_MilestoneItemClickedCommand = new RelayCommand<Milestone>(
                     item =>
                     {
-                        if (item.MilestoneId == -2)
+                        if (item.MilestoneId == Milestone.TODAY_MILESTONE_ID)
                         {
                             return;
                         }

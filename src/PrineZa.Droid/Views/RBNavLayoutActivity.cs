@@ -366,15 +366,15 @@ namespace PrineZa.Droid.Views
                 //use when returning to this activity from a nav link
                 if(ViewModel.IsMyServicesVisible)
                 {
-                    ShowFragment(new FragmentWithPage(valdaZanerFragment, 0));
+                    ShowFragment(new FragmentWithPage(valdaZanerFragment, (int)ValdaZaner_Pages.MY_SERVICES));
                 }
                 else if(ViewModel.IsMyTasksVisible)
                 {
-                    ShowFragment(new FragmentWithPage(valdaZanerFragment, 1));
+                    ShowFragment(new FragmentWithPage(valdaZanerFragment, (int)ValdaZaner_Pages.MY_TASKS));
                 }
                 else//budget
                 {
-                    ShowFragment(new FragmentWithPage(valdaZanerFragment, 2));
+                    ShowFragment(new FragmentWithPage(valdaZanerFragment, (int)ValdaZaner_Pages.MOVE_BUDGET));
                 }
             }
             else

@@ -176,7 +176,7 @@ namespace PrineZa.Core.ViewModels
 		{
 			get
 			{
-                return _TaskItem.MyTaskId != -3;
+                return _TaskItem.MyTaskId != MyTask.NEW_TASK_ID;
 			}
 		}
 

@@ -87,11 +87,11 @@ namespace PrineZa.Droid.Views.Profile
 
         internal void ShowMoveDetails(bool refresh = true, bool showAddresses = false)
         {
-            ViewPagerControl.SetCurrentItem(0, false);
+            ViewPagerControl.SetCurrentItem((int)Profile_Pages.MOVING_DETAILS, false);
 
             if (showAddresses)
             {
-                var fragment = _adapter.GetItem(0) as MovingDetailsFragment;
+                var fragment = _adapter.GetItem((int)Profile_Pages.MOVING_DETAILS) as MovingDetailsFragment;
                 fragment.ShowAddresses();
             }
 
@@ -101,7 +101,7 @@ namespace PrineZa.Droid.Views.Profile
 
         internal void ShowProfile(bool refresh = true)
         {
-            ViewPagerControl.SetCurrentItem(1, false);
+            ViewPagerControl.SetCurrentItem((int)Profile_Pages.PROFILE, false);
 
             if (refresh)
                 ViewModel.LoadCustomerProfileCommand.Execute(null);
@@ -115,7 +115,7 @@ namespace PrineZa.Droid.Views.Profile
         public override void SetPage(int page)
         {
             TryHideKeyboard();
-            if (page == 0)
+            if (page == (int)Profile_Pages.MOVING_DETAILS)
             {
                 ShowMoveDetails();
             }

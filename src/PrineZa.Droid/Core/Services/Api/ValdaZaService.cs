@@ -152,8 +152,8 @@ namespace PrineZa.Core.Services.Api
                 // add moving and today milestone
                 var profile = SimpleIoc.Default.GetInstance<CustomerProfileService>().LastCustomerProfile;
                 if(profile != null) {
-                    deserializedResults.Milestones.Insert(0, new Milestone() { MilestoneId = -1, MoveId = -1, Date = (DateTimeOffset)profile.CurrentMove.MoveDateValue, Name = "Moving" });
-                    deserializedResults.Milestones.Insert(0, new Milestone() { MilestoneId = -2, MoveId = -1, Date = (DateTimeOffset)DateTime.Now.Date, Name = "Today" });
+                    deserializedResults.Milestones.Insert(0, new Milestone() { MilestoneId = Milestone.MOVING_MILESTONE_ID, MoveId = -1, Date = (DateTimeOffset)profile.CurrentMove.MoveDateValue, Name = "Moving" });
+                    deserializedResults.Milestones.Insert(0, new Milestone() { MilestoneId = Milestone.TODAY_MILESTONE_ID, MoveId = -1, Date = (DateTimeOffset)DateTime.Now.Date, Name = "Today" });
                 }
 
                 deserializedResults.Milestones = deserializedResults.Milestones.OrderBy(o => o.Date).ToList();

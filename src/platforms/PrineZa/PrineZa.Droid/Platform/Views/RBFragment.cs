@@ -200,7 +200,7 @@ namespace PrineZa.Droid.Platform.Views
 			try
 			{
 				var inputMethodManager = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
-				inputMethodManager.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, 0);
+				inputMethodManager.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, HideSoftInputFlags.None);
 			}
 			catch(Exception e)
 			{
