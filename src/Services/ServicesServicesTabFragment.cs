@@ -61,8 +61,7 @@ namespace PrineZa.Droid.Views.Services
             {
                 case "SupplierServices":
                     ServiceListControl.Adapter = new ServiceListAdapter(Activity, ViewModel.SupplierServices.ToList());
-                    var filteredText = "Selected Category";
-                    _view.FindViewById<TextView>(Resource.Id.filtered_supplier_services_count_header).Text = $"{filteredText} ({ViewModel.SupplierServices.Count})";
+                    _view.FindViewById<TextView>(Resource.Id.filtered_supplier_services_count_header).Text = $"Selected Category ({ViewModel.SupplierServices.Count})";
                     break;
             }
         }

@@ -52,8 +52,7 @@ namespace PrineZa.Core.ViewModels
 			set
 			{
 				_OriginalMoveBugdetItem = value;
-				var tmp = _OriginalMoveBugdetItem.Clone();
-				_AdditionalMoveBudgetItem = tmp;
+				_AdditionalMoveBudgetItem = _OriginalMoveBugdetItem.Clone();
 				RaisePropertyChanged(AdditionalMoveBudgetItemPropertyName);
 			}
 		}

@@ -48,9 +48,7 @@ namespace PrineZa.Core.ViewModels
             {
                 _OriginalMilestoneItem = value;
 
-                var tmpItem = _OriginalMilestoneItem.Clone();
-
-                Set(() => MilestoneItem, ref _MilestoneItem, tmpItem);
+                Set(() => MilestoneItem, ref _MilestoneItem, _OriginalMilestoneItem.Clone());
             }
         }
 

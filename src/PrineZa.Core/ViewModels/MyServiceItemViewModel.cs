@@ -183,15 +183,14 @@ namespace PrineZa.Core.ViewModels {
                             LoadingText = GetResourceString("lblSaving");
                             try {
                                 MyServicesService Service = SimpleIoc.Default.GetInstance<MyServicesService>();
-                                EntityResultArgs<MyService> item = null;
-                                item = await Service.Update(_MyServiceItem);
+                                var result = await Service.Update(_MyServiceItem);
 
-                                if (item.Error != null) {
-                                    ShowDialogError((int)ErrorCode.MyServiceItem_Update, item.Error as ApiException);
+                                if (result.Error != null) {
+                                    ShowDialogError((int)ErrorCode.MyServiceItem_Update, result.Error as ApiException);
                                     return;
                                 }
 
-                                _OriginalMyServiceItem.Merge(item.Result);
+                                _OriginalMyServiceItem.Merge(result.Result);
                                 this.RaisePropertyChanged(MyServiceItemPropertyName);
                             } finally {
                                 IsLoading = false;
@@ -214,7 +213,7 @@ namespace PrineZa.Core.ViewModels {
                 if (_OriginalMyServiceItem.Budget == null) {
                     isChanged = _MyServiceItem.Budget.ActualPrice.HasValue || _MyServiceItem.Budget.PlannedPrice.HasValue;
                     if (isChanged) {
-                        isChanged = Math.Round(_MyServiceItem.Budget.ActualPriceValue, 2) != (Decimal)0.0 || Math.Round(_MyServiceItem.Budget.PlannedPriceValue, 2) != (Decimal)0.0;
+                        isChanged = Math.Round(_MyServiceItem.Budget.ActualPriceValue, 2) != 0m || Math.Round(_MyServiceItem.Budget.PlannedPriceValue, 2) != 0m;
                         return isChanged;
                     }
                 }
@@ -371,10 +370,9 @@ namespace PrineZa.Core.ViewModels {
                                         _OriginalMyServiceItem.Budget.SupplierServiceId = item.SupplierId;
                                     }
 
-                                    var t = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa;
-                                    foreach (var obj in AvailableSuppliers) {
-                                        if (obj.SupplierId != item.SupplierId) {
-                                            obj.IsAssigned = false;
+                                    foreach (var supplier in AvailableSuppliers) {
+                                        if (supplier.SupplierId != item.SupplierId) {
+                                            supplier.IsAssigned = false;
                                         }
                                     }
 

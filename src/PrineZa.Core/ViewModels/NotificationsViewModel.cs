@@ -195,14 +195,10 @@ namespace PrineZa.Core.ViewModels
                 }
                 else
                 {
-                    var sortedList = result.Results.ToList();
-                   
-
-                    NotificationItems = sortedList;
+                    NotificationItems = result.Results.ToList();
                 }
 
                 await SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().LoadTasksAndMilestonesCommandInternal();
-                var userTasks = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().UserTasks;
             }
             finally
             {

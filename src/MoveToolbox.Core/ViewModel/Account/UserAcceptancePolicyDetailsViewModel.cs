@@ -35,9 +35,7 @@ namespace PrineZa.Core.ViewModels
 
         public string GetPolicyAsHtml()
         {
-            string contentData = Item.ContentData;
-            var tmpData = Convert.FromBase64String(contentData);
-            return Encoding.UTF8.GetString(tmpData);
+            return Encoding.UTF8.GetString(Convert.FromBase64String(Item.ContentData));
         }
 
         #endregion

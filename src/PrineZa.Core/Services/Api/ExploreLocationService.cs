@@ -178,7 +178,6 @@ namespace PrineZa.Core.Services.Api
 
         private ExploreLocationItem ParseDetails(ExploreLocationItem item, string data)
         {
-            var resultItem = item;
             var jResponse = JObject.Parse(data);
             if (jResponse["status"].Value<string>() == "OK")
             {
@@ -199,7 +198,7 @@ namespace PrineZa.Core.Services.Api
                 if (jResult["website"] != null) item.Website = jResult["website"].Value<string>();
             }
 
-            return resultItem;
+            return item;
         }
     }
 }

@@ -48,8 +48,7 @@ namespace PrineZa.Core.ViewModels
 			set
 			{
 				_OriginalBankDetailItem = value;
-				var tmp = _OriginalBankDetailItem.Clone();
-				_BankDetailItem = tmp;
+				_BankDetailItem = _OriginalBankDetailItem.Clone();
 				RaisePropertyChanged(BankDetailItemPropertyName);
 			}
 		}

@@ -157,7 +157,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<City>)(object)(sender as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<City>)(sender as RBMaterialSpinner).InnerAdapter;
             City item = adapter.GetItem(e.Position);
 
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.City = item;
@@ -167,7 +167,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<Country>)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
             await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress, item, this.MailingState, this.MailingCity);
@@ -185,7 +185,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<City>)(object)(sender as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<City>)(sender as RBMaterialSpinner).InnerAdapter;
             City item = adapter.GetItem(e.Position);
 
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.City = item;
@@ -195,7 +195,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<Country>)(object)(sender as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<Country>)(sender as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(e.Position);
 
             await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress, item, this.DestinationState, this.DestinationCity);
@@ -213,7 +213,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<City>)(object)(sender as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<City>)(sender as RBMaterialSpinner).InnerAdapter;
             City item = adapter.GetItem(e.Position);
 
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = item;
@@ -223,7 +223,7 @@ namespace PrineZa.Droid.Views.Profile {
             if (args.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<Country>)(object)(send as RBMaterialSpinner).InnerAdapter;
+            var adapter = (ArrayAdapter<Country>)(send as RBMaterialSpinner).InnerAdapter;
             Country item = adapter.GetItem(args.Position);
 
             await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress, item, this.OriginationState, this.OriginationCity);
@@ -298,7 +298,7 @@ namespace PrineZa.Droid.Views.Profile {
                 return;
             }
             var spin = sender as RBMaterialSpinner;
-            var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
+            var adapter = (ArrayAdapter<Region>)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
             if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeDestinationAddress.Region)) return;
 
@@ -314,7 +314,7 @@ namespace PrineZa.Droid.Views.Profile {
                 return;
             }
             var spin = sender as RBMaterialSpinner;
-            var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
+            var adapter = (ArrayAdapter<Region>)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
             if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.Region)) return;
 
@@ -330,7 +330,7 @@ namespace PrineZa.Droid.Views.Profile {
                 return;
             }
             var spin = sender as RBMaterialSpinner;
-            var adapter = (ArrayAdapter<Region>)(object)spin.InnerAdapter;
+            var adapter = (ArrayAdapter<Region>)spin.InnerAdapter;
             var region = adapter.GetItem(e.Position);
             if (region.Equals(ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.MailingAddress.Region)) return;
 

@@ -114,7 +114,7 @@ namespace PrineZa.Droid.Views.Profile
             FindViewById<Spinner>(id).ItemSelected += (s, e) =>
             {
                 if (e.Position != -1)
-                    picked(((ArrayAdapter<T>)(object)((RBMaterialSpinner)s).InnerAdapter).GetItem(e.Position));
+                    picked(((ArrayAdapter<T>)((RBMaterialSpinner)s).InnerAdapter).GetItem(e.Position));
             };
         }
     }

@@ -483,14 +483,12 @@ namespace SymeFen.Core.ViewModels
 
         internal WishListItem CreateWishListItemObjectFromSupplierService(SupplierService item)
         {
-            var wi = new WishListItem {
+            return new WishListItem {
                 MoveId = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa.MoveId,
                 SupplierServiceDescription = item.Description,
                 SupplierServiceId = item.SupplierServiceId,
                 SupplierServiceName = item.Name
             };
-
-            return wi;
         }
         #endregion
         #endregion

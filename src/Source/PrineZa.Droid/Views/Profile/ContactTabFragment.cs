@@ -96,17 +96,17 @@ namespace PrineZa.Droid.Views.Profile
 
         void EmailChanged(object sender, Android.Text.AfterTextChangedEventArgs e)
         {
-            ViewModel.CustomerProfile.Email = ((EditText)EmailControl).Text;
+            ViewModel.CustomerProfile.Email = EmailControl.Text;
         }
 
         void PrimaryPhoneChanged(object sender, Android.Text.AfterTextChangedEventArgs e)
         {
-            ViewModel.CustomerProfile.PrimaryPhoneNumber = ((EditText)PrimaryPhoneControl).Text;
+            ViewModel.CustomerProfile.PrimaryPhoneNumber = PrimaryPhoneControl.Text;
         }
 
         void SecondaryPhoneChanged(object sender, Android.Text.AfterTextChangedEventArgs e)
         {
-            ViewModel.CustomerProfile.SecondaryPhoneNumber = ((EditText)SecondaryPhoneControl).Text;
+            ViewModel.CustomerProfile.SecondaryPhoneNumber = SecondaryPhoneControl.Text;
         }
         
         void PopulateData()
@@ -114,11 +114,11 @@ namespace PrineZa.Droid.Views.Profile
             if(ViewModel.CustomerProfile != null)
             {
                 UnWireEvents();
-                ((EditText)EmailControl).Text = ViewModel.CustomerProfile.Email;
+                EmailControl.Text = ViewModel.CustomerProfile.Email;
                 
-                ((EditText)PrimaryPhoneControl).Text = ViewModel.CustomerProfile.PrimaryPhoneNumber;
+                PrimaryPhoneControl.Text = ViewModel.CustomerProfile.PrimaryPhoneNumber;
 
-                ((EditText)SecondaryPhoneControl).Text = ViewModel.CustomerProfile.SecondaryPhoneNumber;
+                SecondaryPhoneControl.Text = ViewModel.CustomerProfile.SecondaryPhoneNumber;
 
                 SetTextOptionsForSpinner(PrimaryPhoneTypeControl, Resource.Array.phone_types, ViewModel.CustomerProfile.PrimaryPhoneType.ToString());
 

@@ -193,9 +193,6 @@ namespace PrineZa.Core.Models
         {
             get
             {
-                var totalPlanned = RemainingPlannedAmount;
-                var totalActual = RemainingActualAmount;
-
                 var budgets = new List<BudgetItemBase>();
 
                 foreach (var item in MyServices)

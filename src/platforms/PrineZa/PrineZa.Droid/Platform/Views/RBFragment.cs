@@ -155,7 +155,7 @@ namespace PrineZa.Droid.Platform.Views
 
 			if (!string.IsNullOrEmpty(value))
 			{
-				var index = values.ToList().IndexOf(value);
+				var index = values.IndexOf(value);
 				if (index != -1)
 					spinner.SetSelection(index + 1);
 			}
@@ -173,7 +173,7 @@ namespace PrineZa.Droid.Platform.Views
 
 			if (!string.IsNullOrEmpty(value))
 			{
-				var index = values.ToList().IndexOf(value);
+				var index = values.IndexOf(value);
 				if (index != -1)
 					s.SetSelection(index + 1);
 			}
