@@ -30,7 +30,7 @@ namespace PrineZa.Droid.Views.Services
             get { return _view.FindViewById<EditText>(Resource.Id.filter); }
         }
 
-        public TextView FilterButtontControl
+        public TextView FilterButtonControl
         {
             get { return _view.FindViewById<TextView>(Resource.Id.search_button); }
         }
@@ -42,7 +42,7 @@ namespace PrineZa.Droid.Views.Services
         {
             View v = base.OnCreateView(inflater, container, savedInstanceState);
 
-            FilterButtontControl.Click += (a, b) => ViewModel.FilterListByTextAndCategoryCommand.Execute(FilterTextControl.Text);
+            FilterButtonControl.Click += (a, b) => ViewModel.FilterListByTextAndCategoryCommand.Execute(FilterTextControl.Text);
 
             return v;
         }

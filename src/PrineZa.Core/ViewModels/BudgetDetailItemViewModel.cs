@@ -16,7 +16,7 @@ namespace PrineZa.Core.ViewModels
 		#region Fields and Properties
 		public const string AdditionalMoveBudgetItemPropertyName = "AdditionalMoveBudgetItem";
 		private AdditionalMoveBudget _AdditionalMoveBudgetItem;
-		private AdditionalMoveBudget _OriginalMoveBugdetItem;
+		private AdditionalMoveBudget _OriginalMoveBudgetItem;
 		private RelayCommand _SaveAdditionalMoveBudgetCommand;
 		private RelayCommand _DeleteBudgetItemCommand;
 		private RelayCommand<string> _UpdatePlannedPriceCommand;
@@ -51,8 +51,8 @@ namespace PrineZa.Core.ViewModels
 			get { return _AdditionalMoveBudgetItem; }
 			set
 			{
-				_OriginalMoveBugdetItem = value;
-				_AdditionalMoveBudgetItem = _OriginalMoveBugdetItem.Clone();
+				_OriginalMoveBudgetItem = value;
+				_AdditionalMoveBudgetItem = _OriginalMoveBudgetItem.Clone();
 				RaisePropertyChanged(AdditionalMoveBudgetItemPropertyName);
 			}
 		}
@@ -64,7 +64,7 @@ namespace PrineZa.Core.ViewModels
 				return _SaveAdditionalMoveBudgetCommand ?? (_SaveAdditionalMoveBudgetCommand = new RelayCommand(async () =>
 				{
                     Analytics.Checkpoint("SaveAdditionalMoveBudgetCommand");
-					if (_OriginalMoveBugdetItem.Equals(_AdditionalMoveBudgetItem))
+					if (_OriginalMoveBudgetItem.Equals(_AdditionalMoveBudgetItem))
 					{
 						NavigationService.GoBack();
 						return;
@@ -105,7 +105,7 @@ namespace PrineZa.Core.ViewModels
 						}
 						else
 						{
-							_OriginalMoveBugdetItem.Merge(response.Result);
+							_OriginalMoveBudgetItem.Merge(response.Result);
 						}
 
 						NavigationService.GoBack();
@@ -139,7 +139,7 @@ namespace PrineZa.Core.ViewModels
 						try
 						{
 							var service = SimpleIoc.Default.GetInstance<ValdaZaService>();
-							var result = await service.DeleteAdditionalMoveBudget(_OriginalMoveBugdetItem);
+							var result = await service.DeleteAdditionalMoveBudget(_OriginalMoveBudgetItem);
 
 							if (result.Error != null)
 							{
@@ -149,7 +149,7 @@ namespace PrineZa.Core.ViewModels
 							}
 
 							var valdaZa = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa;
-							valdaZa.AdditionalBudgets.Remove(_OriginalMoveBugdetItem);
+							valdaZa.AdditionalBudgets.Remove(_OriginalMoveBudgetItem);
 							NavigationService.GoBack();
 						}
 						finally
@@ -207,7 +207,7 @@ namespace PrineZa.Core.ViewModels
 
 		internal async override void NavigationButtonBackClickedHandler()
 		{
-			if (_OriginalMoveBugdetItem.Equals(_AdditionalMoveBudgetItem))
+			if (_OriginalMoveBudgetItem.Equals(_AdditionalMoveBudgetItem))
 			{
 				base.NavigationButtonBackClickedHandler();
 			}

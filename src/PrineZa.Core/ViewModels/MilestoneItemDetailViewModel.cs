@@ -100,8 +100,8 @@ namespace PrineZa.Core.ViewModels
 
                         if (string.IsNullOrEmpty(_MilestoneItem.Name))
 						{
-							var name = GetErrorMessage(5);
-                            await DialogService.ShowError(name.Message, name.Title, "OK", null);
+							var message = GetErrorMessage(5);
+                            await DialogService.ShowError(message.Message, message.Title, "OK", null);
                             return;
                         }
 
@@ -208,12 +208,12 @@ namespace PrineZa.Core.ViewModels
                                 try
                                 {
                                     var planService = SimpleIoc.Default.GetInstance<ValdaZaService>();
-									var deleleMilestoneById = await planService.DeleteMilestone(_MilestoneItem);
+									var deleteResult = await planService.DeleteMilestone(_MilestoneItem);
 
-									if (deleleMilestoneById.Error != null)
+									if (deleteResult.Error != null)
 									{
 										var tmpError = GetErrorMessage(3);
-										await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)deleleMilestoneById.Error).ApiError.Message), tmpError.Title, "OK", null);
+										await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)deleteResult.Error).ApiError.Message), tmpError.Title, "OK", null);
 										return;
 									}
 

@@ -143,8 +143,8 @@ namespace PrineZa.Core.ViewModels
                                     MyService = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>().CurrentValdaZa.MyServices.First(m => m.MyServiceId == result.Result.MyServiceId);
                                     MyService.Merge(result.Result);
 
-                                    var myServiceItem = SimpleIoc.Default.GetInstance<MyServiceItemViewModel>();
-                                    myServiceItem.MyServiceItem = MyService;
+                                    var myServiceItemViewModel = SimpleIoc.Default.GetInstance<MyServiceItemViewModel>();
+                                    myServiceItemViewModel.MyServiceItem = MyService;
 
                                     await ShowOk ("Your rating is under review and will be posted shortly","Rating Submitted");
 

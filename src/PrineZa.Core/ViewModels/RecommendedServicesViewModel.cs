@@ -206,9 +206,9 @@ namespace PrineZa.Core.ViewModels
                             else
                             {
                                 //Add the new service to the list
-                                var valdaZaModels = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>();
+                                var valdaZanerViewModel = SimpleIoc.Default.GetInstance<MyValdaZanerViewModel>();
 
-                                valdaZaModels.CurrentValdaZa.MyServices.Add(result.Result);
+                                valdaZanerViewModel.CurrentValdaZa.MyServices.Add(result.Result);
                                 item.IsInMyServices = true;
                                 RaisePropertyChanged(RecommendedServicesPropertyName);
 

@@ -36,7 +36,7 @@ namespace PrineZa.Droid.Views
 
         public abstract void AddButtonClicked();
     
-        ProfileFragment profileActivity;
+        ProfileFragment profileFragment;
         HelpFragment helpFragment;
         ExploreLocationFragment exploreLocationFragment;
         ValdaZanerFragment valdaZanerFragment;
@@ -46,7 +46,7 @@ namespace PrineZa.Droid.Views
 
         internal void SetupFragments()
         {
-            profileActivity = new ProfileFragment();
+            profileFragment = new ProfileFragment();
             helpFragment = new HelpFragment();
             exploreLocationFragment = new ExploreLocationFragment();
             valdaZanerFragment = new ValdaZanerFragment();
@@ -57,7 +57,7 @@ namespace PrineZa.Droid.Views
 
             //create all fragments once, keep them instantiated and toggle their visibility state
             FragmentTransaction transaction = SupportFragmentManager.BeginTransaction();
-            transaction.Add(Resource.Id.MainFrame, profileActivity);
+            transaction.Add(Resource.Id.MainFrame, profileFragment);
             transaction.Add(Resource.Id.MainFrame, helpFragment);
             transaction.Add(Resource.Id.MainFrame , exploreLocationFragment);
             transaction.Add(Resource.Id.MainFrame , valdaZanerFragment);
@@ -68,7 +68,7 @@ namespace PrineZa.Droid.Views
             transaction.Hide(helpFragment);
             transaction.Hide(exploreLocationFragment);
             transaction.Hide(servicesFragment);
-            transaction.Hide(profileActivity);
+            transaction.Hide(profileFragment);
             transaction.Hide(notificationFragment);
             transaction.Hide(wishlistFragment);
 
@@ -104,7 +104,7 @@ namespace PrineZa.Droid.Views
             var profileTab = FindViewById<LinearLayout>(Resource.Id.menu_profile);
             profileTab.Click += (a, b) => 
             {
-                ShowFragment(new FragmentWithPage(profileActivity, (int) Profile_Pages.PROFILE));
+                ShowFragment(new FragmentWithPage(profileFragment, (int) Profile_Pages.PROFILE));
                 SupportActionBar.Title = "Profile";
                 DrawLayout.CloseDrawers();
             };
@@ -112,7 +112,7 @@ namespace PrineZa.Droid.Views
             var passwordTab = FindViewById<LinearLayout>(Resource.Id.menu_change_password);
             passwordTab.Click += (a, b) =>
             {
-                ShowFragment(new FragmentWithPage(profileActivity, (int)Profile_Pages.BANK));
+                ShowFragment(new FragmentWithPage(profileFragment, (int)Profile_Pages.BANK));
                 SupportActionBar.Title = "Profile";
                 DrawLayout.CloseDrawers();
             };

@@ -2,7 +2,7 @@ using System;
 
 namespace PrineZa.Extensions.Telvolia
 {
-	public static class DateTimeExensions
+	public static class DateTimeExtensions
 	{
 		public static DateTime ToTwelveAMLocal (this DateTime date)
 		{

@@ -59,11 +59,11 @@ namespace PrineZa.Core.ViewModels
                         try
                         {
                             var policyService = SimpleIoc.Default.GetInstance<UserPolicyAcceptanceService>();
-                            var acceptPolicyById = await policyService.AcceptPolicy(Item);
-                            if (acceptPolicyById.Error != null)
+                            var acceptResult = await policyService.AcceptPolicy(Item);
+                            if (acceptResult.Error != null)
                             {
                                 var tmpError = GetErrorMessage(1);
-                                await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)acceptPolicyById.Error).ApiError.Message), tmpError.Title, "OK", null);
+                                await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)acceptResult.Error).ApiError.Message), tmpError.Title, "OK", null);
                                 return;
                             }
                             Item.Accepted = true;

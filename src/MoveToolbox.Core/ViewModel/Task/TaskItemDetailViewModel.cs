@@ -69,8 +69,8 @@ namespace PrineZa.Core.ViewModels
 
                         if (string.IsNullOrEmpty(_TaskItem.Name))
                         {
-                            var name = GetErrorMessage(4);
-                            await DialogService.ShowError(name.Message, name.Title, "OK", null);
+                            var message = GetErrorMessage(4);
+                            await DialogService.ShowError(message.Message, message.Title, "OK", null);
                             return;
                         }
 
@@ -149,12 +149,12 @@ namespace PrineZa.Core.ViewModels
                             try
                             {
                                 var planService = SimpleIoc.Default.GetInstance<ValdaZaService>();
-								var deleleTaskById = await planService.DeleteTask(_TaskItem);
+								var deleteResult = await planService.DeleteTask(_TaskItem);
 
-								if (deleleTaskById.Error != null)
+								if (deleteResult.Error != null)
 								{
 									var tmpError = GetErrorMessage(3);
-									await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)deleleTaskById.Error).ApiError.Message), tmpError.Title, "OK", null);
+									await DialogService.ShowError(string.Format(tmpError.Message, ((ApiException)deleteResult.Error).ApiError.Message), tmpError.Title, "OK", null);
 									return;
 								}
 

@@ -12,7 +12,7 @@ namespace PrineZa.Core.Services.Api
         private const string URL_FORMAT = "https://maps.googleapis.com/maps/api/place/nearbysearch/json?location={0},{1}&radius={2}&types={3}&key={4}";
         private const string RADIUS = "10000";
         private const string URL_DETAILS_FORMAT = "https://maps.googleapis.com/maps/api/place/details/json?placeid={0}&key={1}";
-        private const string URL_REVERSE_GEOCODE = "https://maps.googleapis.com/maps/api/geocode/json?address={0}";
+        private const string URL_GEOCODE = "https://maps.googleapis.com/maps/api/geocode/json?address={0}";
 
         private string _GoogleApiKey;
         private string GoogleApiKey
@@ -22,31 +22,31 @@ namespace PrineZa.Core.Services.Api
 
         public Task<EntityResultsArgs<ExploreLocationItem>> GetRestaurants(Address address)
         {
-            return GetReport(address, "restaurant");
+            return GetNearbyPlaces(address, "restaurant");
         }
 
         public Task<EntityResultsArgs<ExploreLocationItem>> GetStores(Address address)
         {
-            return GetReport(address, "store");
+            return GetNearbyPlaces(address, "store");
         }
 
         public Task<EntityResultsArgs<ExploreLocationItem>> GetSchools(Address address)
         {
-            return GetReport(address, "school");
+            return GetNearbyPlaces(address, "school");
         }
 
         public Task<EntityResultsArgs<ExploreLocationItem>> GetHospitals(Address address)
         {
-            return GetReport(address, "hospital");
+            return GetNearbyPlaces(address, "hospital");
         }
 
-        public async Task<EntityResultsArgs<ExploreLocationItem>> GetReport(Address address, string searchType)
+        public async Task<EntityResultsArgs<ExploreLocationItem>> GetNearbyPlaces(Address address, string placeType)
         {
-            var resultReverse = await ReverseGeocodeAddress(address);
-            if(resultReverse.Error != null) return new EntityResultsArgs<ExploreLocationItem>(resultReverse.Error);
-            if (resultReverse.Result == null) return new EntityResultsArgs<ExploreLocationItem>(new List<ExploreLocationItem>());
+            var location = await GeocodeAddress(address);
+            if(location.Error != null) return new EntityResultsArgs<ExploreLocationItem>(location.Error);
+            if (location.Result == null) return new EntityResultsArgs<ExploreLocationItem>(new List<ExploreLocationItem>());
 
-            var uri = string.Format(System.Globalization.CultureInfo.InvariantCulture, URL_FORMAT, resultReverse.Result.Latitude, resultReverse.Result.Longitude, RADIUS, searchType, GoogleApiKey);
+            var uri = string.Format(System.Globalization.CultureInfo.InvariantCulture, URL_FORMAT, location.Result.Latitude, location.Result.Longitude, RADIUS, placeType, GoogleApiKey);
 
             var id = TrackAnalyticsApiStart(uri);
 
@@ -90,23 +90,23 @@ namespace PrineZa.Core.Services.Api
             }                  
         }
 
-        public async Task<EntityResultArgs<Coordinate>> ReverseGeocodeAddress(Address address)
+        public async Task<EntityResultArgs<Coordinate>> GeocodeAddress(Address address)
         {
             var fullAddress = string.Format("{0} {1}, {2} {3} {4}", address.StreetAddress, address.CityName, address.RegionName, address.CountryName, address.PostalCode);
-            var uri = string.Format(URL_REVERSE_GEOCODE, System.Uri.EscapeDataString(fullAddress));
-            var result = await InernalReverseGeocode(uri);
+            var uri = string.Format(URL_GEOCODE, System.Uri.EscapeDataString(fullAddress));
+            var result = await InternalGeocode(uri);
 
             if (result.Result == null)
             {
                 fullAddress = string.Format("{0} {1}, {2} {3}", address.CityName, address.RegionName, address.CountryName, address.PostalCode);
-                uri = string.Format(URL_REVERSE_GEOCODE, System.Uri.EscapeDataString(fullAddress));
-                return await InernalReverseGeocode(uri);
+                uri = string.Format(URL_GEOCODE, System.Uri.EscapeDataString(fullAddress));
+                return await InternalGeocode(uri);
             }
 
             return result;
         }
 
-        private async Task<EntityResultArgs<Coordinate>> InernalReverseGeocode(string uri)
+        private async Task<EntityResultArgs<Coordinate>> InternalGeocode(string uri)
         {
             var id = TrackAnalyticsApiStart(uri);
 
@@ -119,7 +119,7 @@ namespace PrineZa.Core.Services.Api
                     return new EntityResultArgs<Coordinate>(args.Error);
                 }
 
-                return new EntityResultArgs<Coordinate>(ParseReverseGeocodeResult(args.Result));
+                return new EntityResultArgs<Coordinate>(ParseGeocodeResult(args.Result));
             }
             finally
             {
@@ -128,7 +128,7 @@ namespace PrineZa.Core.Services.Api
 
         }
 
-        private Coordinate ParseReverseGeocodeResult(string data)
+        private Coordinate ParseGeocodeResult(string data)
         {
             Coordinate coordinate = null;
             var jResponse = JObject.Parse(data);

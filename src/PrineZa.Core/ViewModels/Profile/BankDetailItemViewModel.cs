@@ -179,9 +179,9 @@ namespace PrineZa.Core.ViewModels
 			BankDetailItem.AccountType = (AccountType)Enum.Parse(typeof(AccountType), type.ConvertSpaceToCamelCase());
 		}
 
-		public void UpdateAccountOwner(string type)
+		public void UpdateAccountOwner(string owner)
 		{
-			BankDetailItem.AccountOwner = (AccountOwner)Enum.Parse(typeof(AccountOwner), type.ConvertSpaceToCamelCase());
+			BankDetailItem.AccountOwner = (AccountOwner)Enum.Parse(typeof(AccountOwner), owner.ConvertSpaceToCamelCase());
 		}
 
 		public List<string> AccountTypes { get { return _AccountTypes ?? (_AccountTypes = GetEnumValuesAsList(typeof(AccountType))); } }

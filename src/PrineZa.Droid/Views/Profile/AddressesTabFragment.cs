@@ -219,12 +219,12 @@ namespace PrineZa.Droid.Views.Profile {
             ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress.City = item;
         }
 
-        private async void OriginationCountryItemSelected(object send, AdapterView.ItemSelectedEventArgs args) {
-            if (args.Position == -1) {
+        private async void OriginationCountryItemSelected(object sender, AdapterView.ItemSelectedEventArgs e) {
+            if (e.Position == -1) {
                 return;
             }
-            var adapter = (ArrayAdapter<Country>)(send as RBMaterialSpinner).InnerAdapter;
-            Country item = adapter.GetItem(args.Position);
+            var adapter = (ArrayAdapter<Country>)(sender as RBMaterialSpinner).InnerAdapter;
+            Country item = adapter.GetItem(e.Position);
 
             await CountryChanged(this, Resource.Layout.SImpleTextRow, ViewModel.CustomerProfile.CurrentMove.LumpSumInformation.HomeOriginationAddress, item, this.OriginationState, this.OriginationCity);
         }
@@ -239,29 +239,29 @@ namespace PrineZa.Droid.Views.Profile {
             city.Adapter = new ArrayAdapter<City>(tab.Activity, row, new City[0]);
         }
 
-        async Task SetupAddress(Address add, Spinner country, Spinner state, Spinner city, EditText street, EditText zip) {
+        async Task SetupAddress(Address address, Spinner country, Spinner state, Spinner city, EditText street, EditText zip) {
             var countries = await this.ViewModel.GetCountries(false);
             country.Adapter = new ArrayAdapter<Country>(this.Activity, Resource.Layout.SImpleTextRow, countries);
-            country.SetSelection(countries.IndexOf(add.Country) + 1);
+            country.SetSelection(countries.IndexOf(address.Country) + 1);
 
-            var regions = await this.ViewModel.GetRegionsForCountry(add.CountryId, false);
+            var regions = await this.ViewModel.GetRegionsForCountry(address.CountryId, false);
             state.Adapter = new ArrayAdapter<Region>(this.Activity, Resource.Layout.SImpleTextRow, regions);
-            state.SetSelection(regions.IndexOf(add.Region) + 1);
+            state.SetSelection(regions.IndexOf(address.Region) + 1);
 
-            var cities = await this.ViewModel.GetCitiesForRegion(add.RegionId, false);
+            var cities = await this.ViewModel.GetCitiesForRegion(address.RegionId, false);
             city.Adapter = new ArrayAdapter<City>(this.Activity, Resource.Layout.SImpleTextRow, cities);
-            city.SetSelection(cities.IndexOf(add.City) + 1);
+            city.SetSelection(cities.IndexOf(address.City) + 1);
 
-            street.Text = add.StreetAddress;
-            zip.Text = add.PostalCode;
+            street.Text = address.StreetAddress;
+            zip.Text = address.PostalCode;
         }
 
-        private void SetMailingAddress(int v) {
+        private void SetMailingAddress(int mailingOption) {
             var same_as_origin = _view.FindViewById<RadioButton>(Resource.Id.addressesMailToOrigin);
             var same_as_dest = _view.FindViewById<RadioButton>(Resource.Id.addressesMailToDest);
             var set_other = _view.FindViewById<RadioButton>(Resource.Id.addressesMailToOther);
 
-            switch (v) {
+            switch (mailingOption) {
                 case 0: {
                         same_as_origin.Checked = true;
                         same_as_dest.Checked = false;

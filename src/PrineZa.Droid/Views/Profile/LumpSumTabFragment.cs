@@ -263,31 +263,31 @@ namespace PrineZa.Droid.Views.Profile
             ViewModel.UpdatedNewAnnualSalary(editText.Text);
         }
 
-        public void SetupAddress(Address add, Spinner country, Spinner state, Spinner city)
+        public void SetupAddress(Address address, Spinner country, Spinner state, Spinner city)
         {
-            ViewModel.GetCountries(false).ContinueWith((list) =>
+            ViewModel.GetCountries(false).ContinueWith((countriesTask) =>
             {
-                var c = list.Result ?? new List<Country>();
+                var countries = countriesTask.Result ?? new List<Country>();
                 Activity.RunOnUiThread(() =>
                 {
-                    country.Adapter = new ArrayAdapter<Country>(Activity, Resource.Layout.spinner_textview, c);
-                    country.SetSelection(c.IndexOf(add.Country) + 1); // +1 because first item in the list is hint. 0 index is hint
+                    country.Adapter = new ArrayAdapter<Country>(Activity, Resource.Layout.spinner_textview, countries);
+                    country.SetSelection(countries.IndexOf(address.Country) + 1); // +1 because first item in the list is hint. 0 index is hint
 
-                    ViewModel.GetRegionsForCountry(add.CountryId, false).ContinueWith(ret =>
+                    ViewModel.GetRegionsForCountry(address.CountryId, false).ContinueWith(regionsTask =>
                     {
-                        var regions = ret.Result ?? new List<Region>();
+                        var regions = regionsTask.Result ?? new List<Region>();
                         Activity.RunOnUiThread(() =>
                         {
                             state.Adapter = new ArrayAdapter<Region>(Activity, Resource.Layout.spinner_textview, regions);
-                            state.SetSelection(regions.IndexOf(add.Region) + 1); // +1 because first item in the list is hint. 0 index is hint
+                            state.SetSelection(regions.IndexOf(address.Region) + 1); // +1 because first item in the list is hint. 0 index is hint
 
-                            ViewModel.GetCitiesForRegion(add.RegionId, false).ContinueWith(cret =>
+                            ViewModel.GetCitiesForRegion(address.RegionId, false).ContinueWith(citiesTask =>
                             {
-                                var ci = cret.Result ?? new List<City>();
+                                var cities = citiesTask.Result ?? new List<City>();
                                 Activity.RunOnUiThread(() =>
                                 {
-                                    city.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.spinner_textview, ci);
-                                    city.SetSelection(ci.IndexOf(add.City) + 1); // +1 because first item in the list is hint. 0 index is hint
+                                    city.Adapter = new ArrayAdapter<City>(Activity, Resource.Layout.spinner_textview, cities);
+                                    city.SetSelection(cities.IndexOf(address.City) + 1); // +1 because first item in the list is hint. 0 index is hint
 
                                     // the handlers are wired once, when both the origin and the destination are set up
                                     if (++_addressesSetUp == 2)

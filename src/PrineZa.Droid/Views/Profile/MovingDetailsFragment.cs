@@ -14,11 +14,11 @@ namespace PrineZa.Droid.Views.Profile
 {
     internal class MovingDetailsFragment : RBFragment<CustomerProfileViewModel>
     {
-        public class ValdaZanerAdapter : FragmentPagerAdapter
+        public class MovingDetailsPagerAdapter : FragmentPagerAdapter
         {
             string[] Titles = { "Move Date", "Addresses" };
 
-            public ValdaZanerAdapter(FragmentManager fm) : base(fm)
+            public MovingDetailsPagerAdapter(FragmentManager fm) : base(fm)
             {
             }
 
@@ -50,7 +50,7 @@ namespace PrineZa.Droid.Views.Profile
         {
             View ret = base.OnCreateView(inflater, container, savedInstanceState);
 
-            ViewPagerControl.Adapter = new ValdaZanerAdapter(ChildFragmentManager);
+            ViewPagerControl.Adapter = new MovingDetailsPagerAdapter(ChildFragmentManager);
 
             var pagerTab = ret.FindViewById<PagerSlidingTabStrip>(Resource.Id.pagertab);
             pagerTab.SetViewPager(ViewPagerControl);

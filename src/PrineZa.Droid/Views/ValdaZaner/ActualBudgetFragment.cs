@@ -18,7 +18,7 @@ namespace PrineZa.Droid.Views.ValdaZaner
             return ViewModel.GetBudgetItems(false, sortByName);
         }
 
-        internal override void GetChartValues(ValdaZa cmp, List<Entry> yVals1, List<string> xVals, List<int> colors)
+        internal override void GetChartValues(ValdaZa valdaZa, List<Entry> yVals1, List<string> xVals, List<int> colors)
         {
             _view.FindViewById<TextView>(Resource.Id.ActualPriceTxt).Text = ViewModel.CurrentValdaZa.PaymentStatusValue;
             _view.FindViewById<TextView>(Resource.Id.AmmountRemainingTxt).Text = ViewModel.CurrentValdaZa.RemainingActualAmount.ToString("c");

@@ -18,7 +18,7 @@ namespace PrineZa.Droid.Views.ValdaZaner
 
         public abstract List<BudgetItemBase> GetBudgetItems(bool sortByName);
 
-        internal abstract void GetChartValues(ValdaZa cmp, List<Entry> yVals1, List<string> xVals, List<int> colors);
+        internal abstract void GetChartValues(ValdaZa valdaZa, List<Entry> yVals1, List<string> xVals, List<int> colors);
 
         internal abstract void ShowLedgend();
 

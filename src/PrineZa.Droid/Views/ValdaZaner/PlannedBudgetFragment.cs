@@ -14,10 +14,10 @@ namespace PrineZa.Droid.Views.ValdaZaner
             return ViewModel.GetBudgetItems(true, sortByName);
         }
 
-        internal override void GetChartValues(ValdaZa cmp, List<Entry> yVals1, List<string> xVals, List<int> colors)
+        internal override void GetChartValues(ValdaZa valdaZa, List<Entry> yVals1, List<string> xVals, List<int> colors)
         {
-            _view.FindViewById<TextView>(Resource.Id.ActualPriceTxt).Text = cmp.PaymentStatusValue;
-            _view.FindViewById<TextView>(Resource.Id.AmmountRemainingTxt).Text = cmp.RemainingPlannedAmount.ToString("c");
+            _view.FindViewById<TextView>(Resource.Id.ActualPriceTxt).Text = valdaZa.PaymentStatusValue;
+            _view.FindViewById<TextView>(Resource.Id.AmmountRemainingTxt).Text = valdaZa.RemainingPlannedAmount.ToString("c");
 
             foreach (var budgetItem in GetBudgetItems(ViewModel.ServiceListOrder == ServiceListOrders.OrderByName))
             {
@@ -29,9 +29,9 @@ namespace PrineZa.Droid.Views.ValdaZaner
                 }
             }
 
-            if (cmp.RemainingPlannedAmount > 0)
+            if (valdaZa.RemainingPlannedAmount > 0)
             {
-                yVals1.Add(new Entry((float)cmp.RemainingPlannedAmount, yVals1.Count));
+                yVals1.Add(new Entry((float)valdaZa.RemainingPlannedAmount, yVals1.Count));
                 xVals.Add("Remainder");
                 colors.Add((int)Color.ParseColor(string.Format("#{0:X}", 0x5EA7CA)));
             }

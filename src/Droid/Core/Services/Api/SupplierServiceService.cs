@@ -47,7 +47,7 @@ namespace PrineZa.Core.Services.Api
 					return new EntityResultsArgs<SupplierServiceCategory> (categories.Error);
 
 				foreach (SupplierServiceCategory cat in categories.Results) {
-					cat.SupplierServices = items.Where (suppliers => (suppliers.Categories.FirstOrDefault()?.SupplierServiceCategoryId ?? -1) == cat.SupplierServiceCategoryId).ToList();
+					cat.SupplierServices = items.Where (service => (service.Categories.FirstOrDefault()?.SupplierServiceCategoryId ?? -1) == cat.SupplierServiceCategoryId).ToList();
 				}
 
 				return new EntityResultsArgs<SupplierServiceCategory> (categories.Results);
@@ -229,14 +229,14 @@ namespace PrineZa.Core.Services.Api
 			}
 		}
 
-		private async Task<string> DownloadAndAssignImageProperty(String LogoImageUrl)
+		private async Task<string> DownloadAndAssignImageProperty(String imageUrl)
 		{
 			var fs = SimpleIoc.Default.GetInstance<IFileStore>();
 			string filePath;
-			if (LogoImageUrl.StartsWith("/", StringComparison.Ordinal)) {
-				filePath = Path.Combine(AppSettings.TempPath, LogoImageUrl.Substring(1));
+			if (imageUrl.StartsWith("/", StringComparison.Ordinal)) {
+				filePath = Path.Combine(AppSettings.TempPath, imageUrl.Substring(1));
 			} else {
-				filePath = Path.Combine(AppSettings.TempPath, LogoImageUrl);
+				filePath = Path.Combine(AppSettings.TempPath, imageUrl);
 			}
 
 			if (!IsInsideFolder(AppSettings.TempPath, filePath)) {
@@ -244,7 +244,7 @@ namespace PrineZa.Core.Services.Api
 			}
 
 			if (!fs.Exists(filePath)) {
-				var uri = string.Format("{0}/{1}", AppSettings.ApiUrl, LogoImageUrl);
+				var uri = string.Format("{0}/{1}", AppSettings.ApiUrl, imageUrl);
 				AddCustomHeader(new KeyValuePair<string, string>("Accept", "*/*"));
 				var result = await ApiClient.Get(uri, true);
 

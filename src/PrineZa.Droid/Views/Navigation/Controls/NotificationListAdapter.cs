@@ -13,23 +13,23 @@ namespace PrineZa.Droid.Views.Navigation.Controls
     class NotificationListAdapter : BaseAdapter<Notification>
     {
         Activity _context;
-        IList<Notification> _budgetItems;
+        IList<Notification> _notifications;
 
-        public NotificationListAdapter (Activity context, IList<Notification> services)
+        public NotificationListAdapter (Activity context, IList<Notification> notifications)
             : base()
         {
-            _budgetItems = services;
+            _notifications = notifications;
             _context = context;
         }
 
         public override Notification this [int position]
         {
-            get { return _budgetItems[position]; }
+            get { return _notifications[position]; }
         }
 
         public override int Count
         {
-            get { return _budgetItems.Count (); }
+            get { return _notifications.Count (); }
         }
 
         public override long GetItemId (int position)

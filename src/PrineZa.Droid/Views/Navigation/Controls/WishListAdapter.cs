@@ -14,23 +14,23 @@ namespace PrineZa.Droid.Views.Navigation.Controls
     class WishListAdapter : BaseAdapter<WishListItem>
     {
         Activity _context;
-        IList<WishListItem> _budgetItems;
+        IList<WishListItem> _wishListItems;
 
-        public WishListAdapter(Activity context, IList<WishListItem> services)
+        public WishListAdapter(Activity context, IList<WishListItem> wishListItems)
             : base()
         {
-            _budgetItems = services;
+            _wishListItems = wishListItems;
             _context = context;
         }
 
         public override WishListItem this[int position]
         {
-            get { return _budgetItems[position]; }
+            get { return _wishListItems[position]; }
         }
 
         public override int Count
         {
-            get { return _budgetItems.Count(); }
+            get { return _wishListItems.Count(); }
         }
 
         public override long GetItemId(int position)

@@ -34,11 +34,11 @@ namespace PrineZa.Droid.Views.Login
             };
             FindViewById<TextView>(Resource.Id.ChangePasswordHeaderTextView).Text = ViewModel.GetResourceString("lblHeaderText");
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            FindViewById<EditText>(Resource.Id.editTextUserConfirmPassword).EditorAction -= ForgotPasswordActivity_EditorAction;
-            FindViewById<EditText>(Resource.Id.editTextUserConfirmPassword).EditorAction += ForgotPasswordActivity_EditorAction;
+            FindViewById<EditText>(Resource.Id.editTextUserConfirmPassword).EditorAction -= ChangePasswordActivity_EditorAction;
+            FindViewById<EditText>(Resource.Id.editTextUserConfirmPassword).EditorAction += ChangePasswordActivity_EditorAction;
         }
 
-        void ForgotPasswordActivity_EditorAction(object sender, TextView.EditorActionEventArgs e)
+        void ChangePasswordActivity_EditorAction(object sender, TextView.EditorActionEventArgs e)
         {
             if (((e != null) && (e.Event != null) && ((e.Event.KeyCode == Keycode.Enter) && (e.Event.Action == KeyEventActions.Down) && (0 == e.Event.RepeatCount))) || (e.ActionId == ImeAction.Done))
             {

@@ -95,12 +95,12 @@ namespace PrineZa.Droid.Views.Login
                     break;
                 case "IsPasswordResetSuccessfull":
                     {
-                        var builder1 = new AlertDialog.Builder(this);
-                        builder1.SetTitle(ViewModel.Title);
-                        builder1.SetPositiveButton("OK", (a, b) => { ViewModel.NavigationService.GoBack();});
-                        var strMessge = ViewModel.IsPasswordResetSuccessfull ? ViewModel.SuccessMessage : ViewModel.NotSuccessMessage;
-                        builder1.SetMessage(strMessge);
-                        builder1.Create().Show();
+                        var builder = new AlertDialog.Builder(this);
+                        builder.SetTitle(ViewModel.Title);
+                        builder.SetPositiveButton("OK", (a, b) => { ViewModel.NavigationService.GoBack();});
+                        var message = ViewModel.IsPasswordResetSuccessfull ? ViewModel.SuccessMessage : ViewModel.NotSuccessMessage;
+                        builder.SetMessage(message);
+                        builder.Create().Show();
                         break;
                     }
             }

@@ -33,11 +33,11 @@ namespace PrineZa.Droid.Views.Login
                 ViewModel.SubmitClickedCommand.Execute(null);
             };
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
-            FindViewById<EditText>(Resource.Id.editTextUserFUEmailAddress).EditorAction -= ForgotPasswordActivity_EditorAction;
-            FindViewById<EditText>(Resource.Id.editTextUserFUEmailAddress).EditorAction += ForgotPasswordActivity_EditorAction;
+            FindViewById<EditText>(Resource.Id.editTextUserFUEmailAddress).EditorAction -= ForgotUsernameActivity_EditorAction;
+            FindViewById<EditText>(Resource.Id.editTextUserFUEmailAddress).EditorAction += ForgotUsernameActivity_EditorAction;
         }
 
-        void ForgotPasswordActivity_EditorAction(object sender, TextView.EditorActionEventArgs e)
+        void ForgotUsernameActivity_EditorAction(object sender, TextView.EditorActionEventArgs e)
         {
             if (((e != null) && (e.Event != null) && ((e.Event.KeyCode == Keycode.Enter) && (e.Event.Action == KeyEventActions.Down) && (0 == e.Event.RepeatCount))) || (e.ActionId == ImeAction.Done))
             {
@@ -96,11 +96,11 @@ namespace PrineZa.Droid.Views.Login
                     break;
                 case "IsUsernameReminderSuccessfull":
                     {
-                        var strMessge = ViewModel.IsUsernameReminderSuccessfull ? ViewModel.SuccessMessage : ViewModel.NotSuccessMessage;
+                        var message = ViewModel.IsUsernameReminderSuccessfull ? ViewModel.SuccessMessage : ViewModel.NotSuccessMessage;
                         builder = new AlertDialog.Builder(this);
                         builder.SetTitle(ViewModel.Title);
                         builder.SetPositiveButton("OK", (a, b) => { });
-                        builder.SetMessage(strMessge);
+                        builder.SetMessage(message);
                         builder.Create().Show();
                         break;
                     }

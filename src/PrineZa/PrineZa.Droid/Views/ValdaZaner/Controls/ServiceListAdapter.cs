@@ -48,7 +48,7 @@ namespace PrineZa.Droid.Views.ValdaZaner.Controls
                 view = _context.LayoutInflater.Inflate(Resource.Layout.MyServiceListRowCell, null);
                 view.FindViewById<TextView>(Resource.Id.ContactTextView).Click += (sender, e) => 
                 {
-                    MyService supplier = this[(int)view.FindViewById<TextView>(Resource.Id.ContactTextView).GetTag(Resource.Id.ContactTextView)];
+                    MyService service = this[(int)view.FindViewById<TextView>(Resource.Id.ContactTextView).GetTag(Resource.Id.ContactTextView)];
                 };
             }
 
