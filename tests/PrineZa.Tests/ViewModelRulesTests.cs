@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PrineZa.Tests
 {
-    // Rules of the first commit's view models that need no screen
+    // Rules of the view models that need no screen
     public class ViewModelRulesTests
     {
         static readonly DateTime Today = DateTime.Today;

@@ -11,7 +11,7 @@ using PrineZa.Droid.Platform.Views;
 
 namespace PrineZa.Droid.Views.ValdaZaner
 {
-    // The budget's pie chart; the chart library draws nothing here, so its slices are listed as text
+    // The budget's pie chart, its slices listed as text
     public abstract class BaseBudgetFragment : RBFragment<MyValdaZanerViewModel>
     {
         protected BaseBudgetFragment() : base(Resource.Layout.ValdaZanerActualBudgetFragment) { }
